@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class BtnMondoDaHomeEvents : MonoBehaviour 
+{
+    void Start()
+    {
+
+    }
+    
+    void Update()
+    {
+
+    }
+    
+    void OnClick()
+    {
+        float fadeTime = 1f;
+        float delay = 1f;
+        // Black at zero alpha, handed to ChangeLevel as the fade colour.
+        Color color = new Color(0, 0, 0, 0);
+        ChangeLevel.LoadLevel("Mondo1", delay, fadeTime, color);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Flying dinosaur; take-off and landing come from DinoAIPteranodonteAddon.
+/// </summary>
+public class DinoAIPteranodonte : DinoAISimple {
+
+}

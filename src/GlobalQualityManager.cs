@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour yet; both callbacks are empty.
+/// </summary>
+public class GlobalQualityManager : MonoBehaviour {
+		
+	void Start () {
+	}
+	
+	void Update () {
+		
+	}
+}

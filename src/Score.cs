@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Score : MonoBehaviour {
+	
+
+	UILabel label;
+	int count = 0;
+	
+	void Start () {
+		count = 0;
+		label = GetComponent<UILabel>();
+	}
+	
+	/// <summary>
+	/// The text always reads out of 10, whatever the count.
+	/// </summary>
+	public void Increment () {
+		count++;
+		ChangeText("Score: " + count + " / 10");
+	}
+	
+	public void ChangeText (string text) {
+		
+		label.text = text;
+		Vector3 currentScale = new Vector3(gameObject.transform.localScale.x, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+		//set the new size of the component
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", currentScale * 1.2f, "time", 0.5F, "easetype", "easeInOutBack"));
+		// This tween waits for the first one's 0.5 s, so the label pops to 1.2x and then returns
+		// to the scale captured before either tween.
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", currentScale, "delay", 0.5F , "time", 0.5F, "easetype", "linearTween"));
+	}
+}

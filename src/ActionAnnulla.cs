@@ -17,6 +17,9 @@ public class ActionAnnulla : MonoBehaviour {
 		EnableButton (false);
 	}
 	 
+	// NGUI's UICamera sends OnClick; it counts only while the button scripts are enabled.
+	void OnClick() { UIButton button = GetComponent<UIButton>(); if (button == null || button.enabled) OnValidClick(); }
+	
 	void OnValidClick() {
 		mondoController.GetDino().SendMessage(methodName, SendMessageOptions.DontRequireReceiver);
 		// Hidden straight after use, so one pause allows one undo.

@@ -47,6 +47,9 @@ public class ActionButton : MonoBehaviour {
 		EnableButtonScripts(false);
 	}
 	 
+	// NGUI's UICamera sends OnClick; it counts only while the button scripts are enabled.
+	void OnClick() { UIButton button = GetComponent<UIButton>(); if (button == null || button.enabled) OnValidClick(); }
+	
 	void OnValidClick() {
 		// Clicks on an off button are ignored and are not logged.
 		if (isOn) {

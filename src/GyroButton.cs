@@ -31,6 +31,9 @@ public class GyroButton : MonoBehaviour {
 		mondoController.OnCamTypeChanged += new MondoController.MondoEventHandler(OnCamTypeChangedHandler);
 	}
 	
+	// NGUI's UICamera sends OnClick; it counts only while the button scripts are enabled.
+	void OnClick() { UIButton button = GetComponent<UIButton>(); if (button == null || button.enabled) OnValidClick(); }
+	
 	void OnValidClick(){
 		// Any mode other than GYRO switches to GYRO, so the button always flips between the two.
 		if(mondoController.CamType == MondoController.CAMTYPE.GYRO) {

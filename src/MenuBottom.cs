@@ -37,6 +37,7 @@ public class MenuBottom : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		mDrag = gameObject.GetComponent<UIDraggablePanel>();
+		mDrag.onDragFinished += centerNearest;
 		numDinos = homeController.dinoPrefabsNames.Length;
 		
 		//setup pannello laterale
@@ -81,6 +82,25 @@ public class MenuBottom : MonoBehaviour {
 	
 	private void onAnimCompleted(object vals){
 		Debug.Log("onAnimCompleted");
+	}
+	
+	//a fine drag centra il thumb piu vicino al centro del pannello
+	private void centerNearest()
+	{
+		Transform myTrans = mDrag.panel.cachedTransform;
+		Vector4 clip = mDrag.panel.clipRange;
+		Vector3 mid = myTrans.parent.TransformPoint(myTrans.localPosition + new Vector3(clip.x, clip.y, 0));
+		Transform nearest = null;
+		for(int i=0; i<transform.childCount; i++){
+			Transform t = transform.GetChild(i);
+			if(nearest == null || Vector3.Distance(t.position, mid) < Vector3.Distance(nearest.position, mid)){
+				nearest = t;
+			}
+		}
+		if(nearest != null){
+			center(nearest.gameObject);
+			centering(nearest.gameObject);
+		}
 	}
 	
 	public void centering(GameObject btn)

@@ -50,8 +50,6 @@ public class Puzzle : MonoBehaviour
 
     private PuzzleSoundManager soundManager;
 
-    private DinoManager dinoManager;
-
     private MenuController menuController;
 
     void Awake()
@@ -815,15 +813,15 @@ public class Puzzle : MonoBehaviour
 	public void OnSelectionPuzzleChange(string livello){
 		if (livello == "Facile > ") {
 			Debug.Log("facile");
-			dinoManager.difficolta = DifficoltaEnum.FACILE;
+			CurrentState.PuzzleDifficolta = DifficoltaEnum.FACILE;
 		}
 		else if (livello == "Normale > ") {
 			Debug.Log("normale");
-			dinoManager.difficolta = DifficoltaEnum.NORMALE;
+			CurrentState.PuzzleDifficolta = DifficoltaEnum.NORMALE;
 		}
 		else if (livello == "Difficile > ") {
 			Debug.Log("difficile");
-			dinoManager.difficolta = DifficoltaEnum.DIFFICILE;
+			CurrentState.PuzzleDifficolta = DifficoltaEnum.DIFFICILE;
 		}
 
         ChangeLevel.LoadLevel("PuzzleScene", 0.6f, 1.5f, new Color(0, 0, 0));

@@ -77,7 +77,6 @@ public static class HomeScene {
 		Audio(home.dinocam.gameObject, null, 0);
 		home.awayCamera = Obj("AwayCamera", null, 0, 3, -15).AddComponent<Camera>();
 		home.awayCamera.enabled = false;
-		home.transparentShader = Shader.Find("Transparent/Diffuse");
 		
 		// NGUI: root scaled so that a unit is a pixel, its camera, and the widgets in front of the camera
 		GameObject root = Obj("UI Root", null, 1000f, 0, 0);
@@ -220,14 +219,9 @@ public static class HomeScene {
 	
 	/// <summary>NGUI's button message: a click on the button calls functionName on target.</summary>
 	static void Message (GameObject button, GameObject target, string functionName) {
-		// TODO: UIButtonMessage is not yet in the NGUI stand-in
-		System.Type t = typeof(UICamera).Assembly.GetType("UIButtonMessage");
-		if (t == null) {
-			return;
-		}
-		Component m = button.AddComponent(t);
-		t.GetField("target").SetValue(m, target);
-		t.GetField("functionName").SetValue(m, functionName);
+		UIButtonMessage m = button.AddComponent<UIButtonMessage>();
+		m.target = target;
+		m.functionName = functionName;
 	}
 	
 	static AudioSource Audio (GameObject g, string clip, float length) {

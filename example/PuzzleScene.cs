@@ -15,24 +15,24 @@ public static class PuzzleScene {
 		}
 	}
 	
-	/// <summary>Two children, each with two grandchildren, each with two great-grandchildren (the only meshes):
-	/// easy merges 2 pieces, normal 4, hard 8. The root's collider is the skeleton's area.</summary>
+	/// <summary>Two children, each with two grandchildren, each with two great-grandchildren (the only meshes, cubes side
+	/// by side in a 4 x 2 block): easy merges 2 pieces, normal 4, hard 8. The root's collider is the skeleton's area.</summary>
 	static void Skeleton (GameObject root) {
-		root.AddComponent<BoxCollider>().size = new Vector3(4f, 2.4f, 1f);
+		root.AddComponent<BoxCollider>().size = new Vector3(2.4f, 1.2f, 0.6f);
 		for (int i = 0; i < 2; i++) {
-			GameObject figlio = Obj("parte" + i, root, i * 2f - 1f, 0, 0);
+			GameObject figlio = Obj("parte" + i, root, i * 1.2f - 0.6f, 0, 0);
 			for (int j = 0; j < 2; j++) {
-				GameObject nipote = Obj("osso" + j, figlio, 0, j * 1.2f - 0.6f, 0);
+				GameObject nipote = Obj("ramo" + j, figlio, 0, j * 0.6f - 0.3f, 0);
 				for (int k = 0; k < 2; k++) {
-					Cube(Obj("frammento" + k, nipote, k * 0.8f - 0.4f, 0, 0)).transform.localScale = Vector3.one * 0.5f;
+					Cube(Obj("frammento" + k, nipote, k * 0.6f - 0.3f, 0, 0)).transform.localScale = Vector3.one * 0.6f;
 				}
 			}
 		}
 	}
 	
 	static void Skinned (GameObject root) {
-		Cube(root).AddComponent<BoxCollider>().size = new Vector3(4f, 2.4f, 1f);
-		Cube(Obj("boccone", root, 1.5f, 0.5f, 0));
+		Cube(root).AddComponent<BoxCollider>().size = new Vector3(2.4f, 1.2f, 0.6f);
+		Cube(Obj("boccone", root, 1.2f, 0.3f, 0));
 	}
 	
 	public static void Layout () {
@@ -60,7 +60,9 @@ public static class PuzzleScene {
 		uiCam.depth = 1;
 		GameObject a = Obj("Anchor", uiCam.gameObject, 0, 0, 1000f);
 		
-		GameObject menu = Button(Widget<UISprite>("Menu", a, -420, 270), 80, 80);
+		UISprite menuSprite = Widget<UISprite>("Menu", a, -420, 270);
+		menuSprite.spriteName = "menu";
+		GameObject menu = Button(menuSprite, 80, 80);
 		GameObject voci = Obj("Voci", menu, 0, 0, 0);
 		string[] scelte = { "Gioco", "Home", "PuzzleFacile", "PuzzleNormale", "PuzzleDifficile" };
 		for (int i = 0; i < scelte.Length; i++) {
@@ -175,6 +177,7 @@ public static class PuzzleScene {
 	static AudioSource Audio (GameObject g, string clip, float length) {
 		AudioSource a = g.AddComponent<AudioSource>();
 		a.clip = AudioClip.CreateSilent(clip, length);
+		a.playOnAwake = false;
 		return a;
 	}
 }

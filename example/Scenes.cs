@@ -12,9 +12,9 @@ public static class Scenes {
 		HomeScene.RegisterResources();
 		Host.RegisterScene("PuzzleScene", PuzzleScene.Layout);
 		PuzzleScene.RegisterResources();
-		//Host.RegisterScene("Mondo1", WorldScenes.Mondo1);
-		//Host.RegisterScene("Mondo2", WorldScenes.Mondo2);
-		//Host.RegisterScene("Mondo3", WorldScenes.Mondo3);
-		//WorldScenes.RegisterResources();
+		Host.RegisterScene("Mondo1", WorldScenes.Mondo1);
+		Host.RegisterScene("Mondo2", WorldScenes.Mondo2);
+		Host.RegisterScene("Mondo3", WorldScenes.Mondo3);
+		WorldScenes.RegisterResources();
 	}
 }

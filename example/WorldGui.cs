@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// What every world scene has besides its places: the managers, the follow camera (FollowCamMoveWithGyro in the
 /// flying world, FollowCamMoveWithSwipeAndGyro in the others) and the NGUI GUI under MondoGUIController, one pixel a
-/// unit, seen by its UICamera at x 1000. Screen positions on 960x640 (from the bottom left): the action buttons
+/// unit, under its UICamera at x 1000. Screen positions on 960x640 (from the bottom left): the action buttons
 /// Bevi, Erba, Dormi, Bistecca, Amichetto at y 580, x 480, 580, 680, 780, 880; the gyro button at 80,580; the
 /// happiness bar at 280,580; Annulla at 480,80; the joystick at 140,140 (60 pixels of travel); the vertical stick
 /// (swimming and flying worlds) at 860,140.
@@ -15,9 +15,10 @@ public static class WorldGui {
 	public static void Build (GameObject dino, bool verticalStick, bool gyroCamera) {
 		int ui = LayerMask.NameToLayer("UI");
 		new GameObject("MondoController").AddComponent<MondoController>();
-		new GameObject("HappyController").AddComponent<HappyController>();
-		new GameObject("HappyControllerInGame").AddComponent<HappyControllerInGame>();
-		new GameObject("EasyTouch").AddComponent<EasyTouch>().pickableLayers = ~(1 << ui);
+		GameObject happy = new GameObject("HappyController");
+		happy.AddComponent<HappyController>();
+		happy.AddComponent<HappyControllerInGame>();
+		new GameObject("EasyTouch").AddComponent<EasyTouch>().pickableLayers = ~(1 << LayerMask.NameToLayer("Ignore Raycast"));
 		new GameObject("RenderController").AddComponent<RenderController>();
 		new GameObject("Sole").AddComponent<Light>().type = LightType.Directional;
 		GameObject sounds = new GameObject("MondoSoundManager");
@@ -36,21 +37,21 @@ public static class WorldGui {
 			main.gameObject.AddComponent<FollowCamMoveWithSwipeAndGyro>().target = dino;
 		}
 		
-		GameObject root = WorldScenes.Obj("GUI", null, 1000f, 0, 0);
-		root.transform.localScale = Vector3.one * 2f / Screen.height;
-		root.layer = ui;
 		Camera cam = WorldScenes.Obj("UICamera", null, 1000f, 0, -10f).AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 1f;
 		cam.cullingMask = 1 << ui;
 		cam.depth = 1;
 		cam.gameObject.AddComponent<UICamera>();
+		GameObject root = WorldScenes.Obj("GUI", cam.gameObject, 0, 0, 10f);
+		root.transform.localScale = Vector3.one * 2f / Screen.height;
+		root.layer = ui;
 		
 		MondoGUIController gui = root.AddComponent<MondoGUIController>();
 		ActionButton[] buttons = new ActionButton[Azioni.Length];
 		for (int i = 0; i < Azioni.Length; i++) {
 			string nome = Azioni[i].ToLowerInvariant();
-			GameObject b = Button(Azioni[i], root, i * 100f, 260f, 80f, 80f);
+			GameObject b = Button(Azioni[i] + "Button", root, i * 100f, 260f, 80f, 80f);
 			b.AddComponent<UIButton>();
 			Widget<UISlicedSprite>("Icona", b, 0, 0);
 			buttons[i] = b.AddComponent<ActionButton>();
@@ -70,7 +71,7 @@ public static class WorldGui {
 		Widget<UISlicedSprite>("Icon", annulla, 0, 0);
 		annulla.AddComponent<ActionAnnulla>().methodName = "OnButtonAnnulla";
 		
-		GameObject gyroButton = Button("Gyro", root, -400f, 260f, 80f, 80f);
+		GameObject gyroButton = Button("GyroButton", root, -400f, 260f, 80f, 80f);
 		Widget<UISlicedSprite>("Icona", gyroButton, 0, 0);
 		GyroButton gyro = gyroButton.AddComponent<GyroButton>();
 		gyro.activeGyroSpriteName = "gyro_on";

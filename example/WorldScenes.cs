@@ -9,7 +9,7 @@ using UnityEngine;
 /// to, the sleeping friend, the managers the scripts find (MondoController, "MondoSoundManager", HappyController,
 /// HappyControllerInGame, RenderController, EasyTouch), the follow camera and the NGUI GUI (WorldGui.cs).
 /// Land (Mondo1, Mondo3), x/z on the ground at y 0, each zone (turns its button on) around its smaller trigger (where
-/// the action happens): water ahead at z 15..25 (WaterTrigger at z 22, the lake with its splash beyond z 24), grass
+/// the action happens): water ahead at z 15..25 (WaterTrigger at z 22, the lake "Acqua" with its splash beyond z 24), grass
 /// at x -20, the sleeping place at x 20, the steak behind at z -20, the friend at (-20, -20), fences ("Recinti") at 60.
 /// Sea (Mondo2), surface at y 0, floor at y -8: the dino at y -3, weed at x -20, the sleeping place at x 20 near the
 /// floor, the fish zone ahead (sphere at z 20, fish from FishGenerator, shadows from FishesController), the friend at
@@ -66,7 +66,6 @@ public static class WorldScenes {
 		bocca.AddComponent<SwimBocca>();
 		Obj("stomaco", dino, 0, 0, 0);
 		
-		Obj("Mare", null, 0, 0, 0);
 		Obj("Fondale", null, 0, -9f, 0).AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
 		Place("ErbaZone", -20f, -5f, 0, 12f);
 		Place("ErbaTrigger", -20f, -5f, 0, 4f);
@@ -77,6 +76,7 @@ public static class WorldScenes {
 		
 		// The fish zone: a sphere that FishController takes its radius from
 		SphereCollider zone = Obj("BisteccaZone", null, 0, -3f, 20f).AddComponent<SphereCollider>();
+		zone.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 		zone.isTrigger = true;
 		zone.radius = 6f;
 		GameObject blood = Host.CreatePrefab("Sangue", g => g.AddComponent<ParticleSystem>());
@@ -112,7 +112,6 @@ public static class WorldScenes {
 		Place("WaterZone", 0, 1f, 20f, 10f);
 		Place("WaterTrigger", 0, 1f, 22f, 2f);
 		GameObject acqua = Place("Acqua", 0, 1f, 32f, 16f);
-		Cube(Obj("Lago", acqua, 0, -1.45f, 0)).transform.localScale = new Vector3(16f, 0.1f, 16f);
 		SoundWaterManager splash = acqua.AddComponent<SoundWaterManager>();
 		splash.splashSound = Obj("Splash", acqua, 0, 0, 0);
 		Sound(splash.splashSound, "splash", 1f);
@@ -130,10 +129,9 @@ public static class WorldScenes {
 		amico.AddComponent<DinoCharacterController>();
 		amico.AddComponent<DinoAIAmico>();
 		GameObject recinti = Obj("Recinti", null, 0, 0, 0);
-		for (int i = 0; i < 4; i++) {
-			float s = i < 2 ? 1f : -1f;
-			GameObject muro = Obj("Recinto" + i, recinti, i % 2 == 0 ? 60f * s : 0, 1f, i % 2 == 0 ? 0 : 60f * s);
-			muro.AddComponent<BoxCollider>().size = i % 2 == 0 ? new Vector3(1f, 4f, 121f) : new Vector3(121f, 4f, 1f);
+		foreach (float x in new float[] { -60f, 60f }) {
+			Obj("Recinto", recinti, x, 1f, 0).AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 121f);
+			Obj("Recinto", recinti, 0, 1f, x).AddComponent<BoxCollider>().size = new Vector3(121f, 4f, 1f);
 		}
 	}
 	
@@ -197,9 +195,10 @@ public static class WorldScenes {
 		});
 	}
 	
-	/// <summary>A trigger box of side size (4 high on land) at a place.</summary>
+	/// <summary>A trigger box of side size (4 high on land) at a place, in the layer that taps don't pick.</summary>
 	static GameObject Place (string name, float x, float y, float z, float size) {
 		GameObject g = Obj(name, null, x, y, z);
+		g.layer = LayerMask.NameToLayer("Ignore Raycast");
 		BoxCollider b = g.AddComponent<BoxCollider>();
 		b.isTrigger = true;
 		b.size = new Vector3(size, y > 0 ? 4f : size, size);
@@ -213,6 +212,7 @@ public static class WorldScenes {
 			g.layer = parent.layer;
 		}
 		g.transform.localPosition = new Vector3(x, y, z);
+		g.transform.localScale = Vector3.one;
 		return g;
 	}
 	

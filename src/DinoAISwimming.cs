@@ -283,10 +283,12 @@ public class DinoAISwimming : DinoAIBase
 	
 	/// <summary>
 	/// Reached through SendMessageUpwards from SwimBocca, by method name; renaming it silently
-	/// breaks fish eating.
+	/// breaks fish eating. The fish is marked eaten, so SwimBocca skips it and its Update no longer
+	/// overrides the fast swim of NuotaVeloce.
 	/// </summary>
 	protected void OnPesceCollision( FishController fish )
 	{
+		fish.IsMangiato = true;
 		state = DinoState.VICINOBISTECCA;
 		StartCoroutine( mangiaPesceRoutine( fish ) );
 	}

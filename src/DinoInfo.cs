@@ -16,14 +16,12 @@ public class DinoInfo : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ERBIVORO eats grass and refuses meat, CARNIVORO the other way round; ONNIVORO is neither,
-	/// so the grass and steak routines play no clip for it.
+	/// ERBIVORO eats grass and refuses meat, CARNIVORO the other way round.
 	/// </summary>
 	public enum TipoNutrizione
 	{
 		ERBIVORO,
-		CARNIVORO,
-		ONNIVORO
+		CARNIVORO
 	}
 
 	public string dinoName;

@@ -24,7 +24,7 @@ public class MenuController : MonoBehaviour {
 		}
 	}
 	
-	public void Open () {
+	void Open () {
 		aperto = true;
 		conMaschera = true;
 		Aggiorna();

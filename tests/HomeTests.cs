@@ -97,7 +97,7 @@ public class HomeTests : GameTest {
 	}
 	
 	[Fact]
-	public void Job4_TheSchedaShowsTheFactSheetCloseUpAndIndietroLeavesIt () {
+	public void Job4_TheSchedaShowsTheFactSheetCloseUpItsIndietroClosesItAndIndietroLeaves () {
 		PuzzleStateController.SetPuzzleCompleted("allosauro", Puzzle.DifficoltaEnum.NORMALE, true);
 		HomeController home = Home();
 		Object.FindObjectOfType<HappyController>().setHappyness("allosauro", 85);
@@ -110,6 +110,10 @@ public class HomeTests : GameTest {
 		Assert.Equal("puzzle_vuoto", Find("PuzzleFacile").GetComponentInChildren<UISprite>().spriteName);
 		Assert.Equal("puzzle_fatto", Find("PuzzleNormale").GetComponentInChildren<UISprite>().spriteName);
 		AssertCameraAt(home, "LookAtNear");
+		Tap(800, 500);
+		Wait(1f);
+		Assert.Null(Find("Scheda"));
+		Assert.True(home.IsInScheda());
 		Tap(80, 590);
 		Wait(1f);
 		Assert.False(home.IsInScheda());

@@ -53,10 +53,10 @@ public class SmallPartsTests : GameTest {
 	public void Score_IncrementWritesOutOfTenAndPops () {
 		GameObject go = new GameObject("Score");
 		UILabel label = go.AddComponent<UILabel>();
-		go.AddComponent<Score>();
+		Score score = go.AddComponent<Score>();
 		Host.Step();
-		go.SendMessage("Increment");
-		go.SendMessage("Increment");
+		score.Increment();
+		score.Increment();
 		Assert.Equal("Score: 2 / 10", label.text);
 		Wait(0.5f);
 		Near(Vector3.one * 1.2f, go.transform.localScale);
@@ -221,5 +221,32 @@ public class SmallPartsTests : GameTest {
 		pesce.transform.position = new Vector3(0, 35, 0);
 		Wait(1f);
 		Assert.True(pesce.transform.position.y < motor.waterPositionY);
+	}
+	
+	[Fact]
+	public void DinoAITest_BeviCyclesHappinessAndTogglesOneAction () {
+		GameObject dino = new GameObject("Dino");
+		DinoAITest ai = dino.AddComponent<DinoAITest>();
+		WorldGui.Build(dino, false, false);
+		Wait(1f);
+		MondoGUIController gui = Object.FindObjectOfType<MondoGUIController>();
+		BarraFelicita barra = Object.FindObjectOfType<BarraFelicita>();
+		ActionButton[] others = { gui.actionButtonErba, gui.actionButtonDormi, gui.actionButtonCarne, gui.actionButtonAmichetto };
+		Assert.True(gui.actionButtonBevi.IsOn());
+		Assert.All(others, b => Assert.False(b.IsOn()));
+		
+		// Bevi: 0 becomes 50, 100 becomes 0, and one of the other four buttons toggles; with the flags off, nothing.
+		void Bevi (int from, int to, int toggled) {
+			bool[] before = System.Array.ConvertAll(others, b => b.IsOn());
+			barra.SetFelicita(from, false);
+			Tap(480, 580);
+			Wait(1f);
+			Assert.Equal(to, barra.GetFelicita());
+			Assert.Equal(toggled, System.Array.FindAll(new[] { 0, 1, 2, 3 }, k => others[k].IsOn() != before[k]).Length);
+		}
+		Bevi(0, 50, 1);
+		Bevi(100, 0, 1);
+		ai.cambiaFelicita = ai.cambiaActions = false;
+		Bevi(0, 0, 0);
 	}
 }

@@ -74,24 +74,25 @@ public static class WorldScenes {
 		Place("AmicoZone", -15f, -5f, 20f, 14f);
 		Swimmer("Amico", -15f, -6f, 20f).AddComponent<DinoAISwimmingAmico>();
 		
-		// The fish zone: a sphere that FishController takes its radius from
-		SphereCollider zone = Obj("BisteccaZone", null, 0, -3f, 20f).AddComponent<SphereCollider>();
+		// The fish zone (up to the surface); the fish wander in the 5 units above its centre, under water
+		SphereCollider zone = Obj("BisteccaZone", null, 0, -6f, 20f).AddComponent<SphereCollider>();
 		zone.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 		zone.isTrigger = true;
-		zone.radius = 6f;
+		zone.radius = 9f;
 		GameObject blood = Host.CreatePrefab("Sangue", g => g.AddComponent<ParticleSystem>());
 		GameObject fishPrefab = Host.CreatePrefab("Pesce", g => {
 			Cube(g).transform.localScale = new Vector3(0.3f, 0.3f, 0.8f);
 			g.AddComponent<BoxCollider>().isTrigger = true;
 			Clips(g, "nuota 1 loop");
 			FishController fish = g.AddComponent<FishController>();
+			fish.radius = 5f;
 			fish.speedMin = 1f;
 			fish.speedMax = 2f;
 			fish.particle = blood.GetComponent<ParticleSystem>();
 		});
-		FishGenerator generator = Obj("FishGenerator", null, 0, -5f, 17f).AddComponent<FishGenerator>();
+		FishGenerator generator = Obj("FishGenerator", null, 0, -6f, 17f).AddComponent<FishGenerator>();
 		generator.fishPrefab = fishPrefab;
-		generator.radius = 6f;
+		generator.radius = 5f;
 		generator.initialCount = 4;
 		generator.maxCount = 6;
 		

@@ -178,6 +178,7 @@ public class WorldTests : GameTest {
 		World("Mondo2");
 		float y = dino.transform.position.y;
 		Drag(140, 140, 140, 740, 100);
+		Wait(1);
 		Assert.True(dino.transform.position.z > 12);
 		Assert.NotEqual(y, dino.transform.position.y);
 		Assert.Equal("bistecca_on", Sprite("Bistecca"));

@@ -10,7 +10,7 @@ namespace UnityEngine
 
 	public sealed class AnimationClip : Object
 	{
-		public float length;
+		internal float length;
 		public WrapMode wrapMode = WrapMode.Default;
 
 		// For the host: a clip with only a name and a length in seconds.
@@ -26,9 +26,9 @@ namespace UnityEngine
 		internal AnimationClip clip;
 		internal float fadeTarget, fadeRate;   // weight per second toward fadeTarget (0: no fade running)
 		internal bool stopWhenFaded;
-		public string name;
+		internal string name;
+		internal bool enabled;
 		public float time, weight, speed = 1f;
-		public bool enabled;
 		public WrapMode wrapMode;
 
 		public float length { get { return clip.length; } }

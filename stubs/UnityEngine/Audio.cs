@@ -7,12 +7,10 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		float seconds;
-
-		public float length { get { return seconds; } }
+		internal float length;
 
 		// For the host: a silent clip with a name and a length in seconds.
-		public static AudioClip CreateSilent(string name, float length) { return new AudioClip { name = name, seconds = Math.Max(0f, length) }; }
+		public static AudioClip CreateSilent(string name, float length) { return new AudioClip { name = name, length = Math.Max(0f, length) }; }
 	}
 
 	public sealed class AudioSource : Behaviour

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
@@ -24,8 +23,9 @@ namespace UnityEngine
 		// By depth, the order Unity renders them in.
 		public static Camera[] allCameras { get { return Enabled().OrderBy(c => c.depth).ToArray(); } }
 
-		// Half the view's height at a distance in front (world units for orthographic), and the screen's aspect.
-		float HalfHeight(float distance) { return orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * Math.PI / 360.0); }
+		// Half the view's height at a distance in front (world units for orthographic; Unity's default 60 degrees
+		// field of view), and the screen's aspect.
+		float HalfHeight(float distance) { return orthographic ? orthographicSize : distance * (float)Math.Tan(Math.PI / 6.0); }
 		static float Aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
 		public Vector3 WorldToViewportPoint(Vector3 position)

@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine: physics (colliders, CharacterController, Rigidbody, Physics, RaycastHit, Collision).
-// Plain: every collider is its world axis-aligned box; rays and capsule casts test those boxes; Physics.Simulate
-// (called by the host after FixedUpdate) integrates rigidbodies, pushes them out of solid boxes and sends
-// trigger/collision enter/exit messages from overlaps.
+// Plain: every collider is its world axis-aligned box (a sphere also touches as a ball); rays and capsule casts
+// test those boxes; Physics.Simulate (called by the host after FixedUpdate) integrates rigidbodies, pushes them out
+// of static solid boxes and sends trigger/collision enter/exit messages from overlaps.
 using System;
 using System.Collections.Generic;
 
@@ -37,7 +37,7 @@ namespace UnityEngine
 		public bool isTrigger;
 
 		// The Rigidbody on this object or the nearest parent that has one.
-		public Rigidbody attachedRigidbody {
+		internal Rigidbody attachedRigidbody {
 			get {
 				for (Transform t = transform; t != null; t = t.parent) {
 					Rigidbody rb = t.GetComponent<Rigidbody>();
@@ -77,8 +77,9 @@ namespace UnityEngine
 		internal override void OnAdded()
 		{
 			if (HasMesh) {
-				center = MeshBounds().center;
-				size = MeshBounds().size;
+				Bounds b = MeshBounds();
+				center = b.center;
+				size = b.size;
 			}
 		}
 
@@ -87,7 +88,7 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
+		internal Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 
 		internal override void OnAdded()
@@ -107,12 +108,13 @@ namespace UnityEngine
 			}
 		}
 
-		// The ball itself against the other's box.
+		// The ball itself against the other's box (or ball).
 		internal override bool Touches(Collider o, float slack)
 		{
-			Bounds b = bounds;
-			float r = b.extents.x + slack;
-			return base.Touches(o, slack) && (o.bounds.ClosestPoint(b.center) - b.center).sqrMagnitude < r * r;
+			Bounds b = bounds, ob = o.bounds;
+			Vector3 d = b.center - ob.center;
+			Vector3 near = o is SphereCollider ? ob.center + d.normalized * Math.Min(ob.extents.x, d.magnitude) : ob.ClosestPoint(b.center);
+			return base.Touches(o, slack) && (near - b.center).magnitude < b.extents.x + slack;
 		}
 	}
 
@@ -122,11 +124,16 @@ namespace UnityEngine
 		public float height = 2f;
 		public int direction = 1;   // 0 x, 1 y, 2 z
 
-		internal override Bounds Local()
-		{
-			Vector3 s = new Vector3(2f * radius, 2f * radius, 2f * radius);
-			s[direction] = Math.Max(height, 2f * radius);
-			return new Bounds(Vector3.zero, s);
+		// The box around its two end balls.
+		public override Bounds bounds {
+			get {
+				Vector3 s = transform.lossyScale, half = Vector3.zero;
+				half[direction] = Math.Max(0f, height * 0.5f - radius);
+				Bounds b = new Bounds(transform.TransformPoint(half), Vector3.zero);
+				b.Encapsulate(transform.TransformPoint(-half));
+				b.Expand(2f * radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))));
+				return b;
+			}
 		}
 	}
 
@@ -141,7 +148,7 @@ namespace UnityEngine
 	{
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
-		public float height = 2f;
+		float height = 2f;
 		[NonSerialized] CollisionFlags flags;
 		[NonSerialized] Vector3 moved;
 
@@ -187,7 +194,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezeRotationX = 16, FreezeRotationZ = 64 }
+	public enum RigidbodyConstraints { FreezeRotationX = 16, FreezeRotationZ = 64 }
 
 	public class Rigidbody : Component
 	{
@@ -197,7 +204,7 @@ namespace UnityEngine
 		public float angularDrag = 0.05f;
 		public float maxAngularVelocity = 7f;
 		public bool useGravity = true;
-		public RigidbodyConstraints constraints = RigidbodyConstraints.None;
+		public RigidbodyConstraints constraints;
 		[NonSerialized] Vector3 spin, force, torque;
 
 		public Quaternion rotation { get { return transform.rotation; } }
@@ -271,7 +278,7 @@ namespace UnityEngine
 			RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
 		}
 
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 		// Solid boxes this close count as touching (so resting bodies keep their contact).
 		const float ContactOffset = 0.01f;
 
@@ -314,7 +321,7 @@ namespace UnityEngine
 		{
 			List<Collider> list = new List<Collider>();
 			foreach (Collider c in rb.GetComponentsInChildren<Collider>())
-				if (c.Live && !c.isTrigger && c.attachedRigidbody == rb)
+				if (c.Live && c.attachedRigidbody == rb)
 					list.Add(c);
 			return list;
 		}
@@ -389,7 +396,7 @@ namespace UnityEngine
 			foreach (Collider mine in own)
 				foreach (Collider other in Live()) {
 					Bounds a = mine.bounds, b = other.bounds;
-					if (other.isTrigger || other.attachedRigidbody != null || !Overlap(a, b, 0f))
+					if (mine.isTrigger || other.isTrigger || other.attachedRigidbody != null || !Overlap(a, b, 0f))
 						continue;
 					int axis = 0;
 					float best = float.PositiveInfinity;

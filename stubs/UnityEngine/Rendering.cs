@@ -14,16 +14,12 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width, height;
+		public int width;
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height) { this.width = width; }
 	}
 
 	public class Material : Object
@@ -222,10 +218,11 @@ namespace UnityEngine
 		public sealed class Call
 		{
 			public string kind;          // "WireCube", "WireSphere"
-			public Vector3 center, size; // in the space of matrix
+			internal Vector3 center;     // in the space of matrix
+			internal Matrix4x4 matrix;
+			public Vector3 size;
 			public float radius;
 			public Color color;
-			public Matrix4x4 matrix;
 			public Vector3 worldCenter { get { return matrix.MultiplyPoint3x4(center); } }
 		}
 

@@ -38,7 +38,7 @@ public class FishGenerator : MonoBehaviour {
 			for(int i = 0; i < rateCount; ++i) {
 				// Stops early so a batch never pushes the count over maxCount; with 6 alive, max 8
 				// and rateCount 5 only 2 are made.
-				if((currentCount + i) >= maxCount) break;
+				if(currentCount >= maxCount) break;
 				CreateFish();				
 			}		
 		}

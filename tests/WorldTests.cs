@@ -422,7 +422,7 @@ public class WorldTests : GameTest {
 		Wait(19);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<FishController>());
 		Wait(1.1f);
-		Assert.InRange(UnityEngine.Object.FindObjectsOfType<FishController>().Length, 4, 6);
+		Assert.Equal(6, UnityEngine.Object.FindObjectsOfType<FishController>().Length);
 		Wait(60);
 		Assert.Equal(6, UnityEngine.Object.FindObjectsOfType<FishController>().Length);
 	}

@@ -18,7 +18,9 @@ public static class WorldGui {
 		GameObject happy = new GameObject("HappyController");
 		happy.AddComponent<HappyController>();
 		happy.AddComponent<HappyControllerInGame>();
-		new GameObject("EasyTouch").AddComponent<EasyTouch>().pickableLayers = ~(1 << LayerMask.NameToLayer("Ignore Raycast"));
+		EasyTouch easyTouch = new GameObject("EasyTouch").AddComponent<EasyTouch>();
+		easyTouch.pickableLayers = ~(1 << LayerMask.NameToLayer("Ignore Raycast"));
+		easyTouch.enabledNGuiMode = true;
 		new GameObject("RenderController").AddComponent<RenderController>();
 		new GameObject("Sole").AddComponent<Light>().type = LightType.Directional;
 		GameObject sounds = new GameObject("MondoSoundManager");

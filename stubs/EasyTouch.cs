@@ -36,6 +36,8 @@ public class EasyTouch : MonoBehaviour {
 	public static event SwipeEndHandler On_SwipeEnd;
 
 	public LayerMask pickableLayers = -1;
+	// NGUI mode: a touch that starts on an NGUI widget is left to NGUI
+	public bool enabledNGuiMode;
 
 	bool enable = true, mTouching, mMoving;
 	Vector2 mStartPos, mLastPos, mPos;
@@ -59,7 +61,8 @@ public class EasyTouch : MonoBehaviour {
 	void Update () {
 		if (!enable) return;
 		mPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-		if (Input.GetMouseButtonDown(0) && !mTouching) {
+		UICamera overGui;
+		if (Input.GetMouseButtonDown(0) && !mTouching && !(enabledNGuiMode && UICamera.Raycast(mPos, out overGui) != null)) {
 			mTouching = true;
 			mMoving = false;
 			mStartPos = mLastPos = mPos;

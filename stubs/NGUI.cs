@@ -47,7 +47,7 @@ public class UICamera : MonoBehaviour {
 		if (mList.Find(c => c.enabled && c.gameObject.activeInHierarchy) == this) ProcessPointer();
 	}
 
-	static GameObject Raycast (Vector2 screenPos, out UICamera by) {
+	internal static GameObject Raycast (Vector2 screenPos, out UICamera by) {
 		by = null;
 		List<UICamera> cams = mList.FindAll(c => c.enabled && c.gameObject.activeInHierarchy && c.allowsInput && c.GetComponent<Camera>().enabled);
 		cams.Sort((a, b) => b.GetComponent<Camera>().depth.CompareTo(a.GetComponent<Camera>().depth));

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Layout;
 
 /// <summary>
 /// The Home scene: GenericDinoInfos, the dino camera (with the breathing loop's AudioSource) and the pose it backs off
@@ -180,41 +181,10 @@ public static class HomeScene {
 		gui.acquistoPanel = acquisto;
 	}
 	
-	static GameObject Obj (string name, GameObject parent, float x, float y, float z) {
-		GameObject g = new GameObject(name);
-		if (parent != null) {
-			g.transform.parent = parent.transform;
-			g.layer = parent.layer;
-		}
-		g.transform.localPosition = new Vector3(x, y, z);
-		g.transform.localScale = Vector3.one;
-		return g;
-	}
-	
-	static GameObject Cube (GameObject g) {
-		g.AddComponent<MeshFilter>().sharedMesh = Mesh.CreateCube("cube");
-		g.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-		return g;
-	}
-	
-	static T Widget<T> (string name, GameObject parent, float x, float y, float z = 0) where T : UIWidget {
-		return Obj(name, parent, x, y, z).AddComponent<T>();
-	}
-	
 	static UILabel Label (string name, GameObject parent, float x, float y, float z = 0) {
 		UILabel l = Obj(name, parent, x, y, z).AddComponent<UILabel>();
 		l.text = name;
 		return l;
-	}
-	
-	/// <summary>A collider of w x h pixels: what NGUI's camera finds under the finger.</summary>
-	static GameObject Button (Component c, float w, float h) {
-		return Button(c.gameObject, w, h);
-	}
-	
-	static GameObject Button (GameObject g, float w, float h) {
-		g.AddComponent<BoxCollider>().size = new Vector3(w, h, 1f);
-		return g;
 	}
 	
 	/// <summary>NGUI's button message: a click on the button calls functionName on target.</summary>
@@ -224,12 +194,4 @@ public static class HomeScene {
 		m.functionName = functionName;
 	}
 	
-	static AudioSource Audio (GameObject g, string clip, float length) {
-		AudioSource source = g.AddComponent<AudioSource>();
-		source.playOnAwake = false;
-		if (clip != null) {
-			source.clip = AudioClip.CreateSilent(clip, length);
-		}
-		return source;
-	}
 }

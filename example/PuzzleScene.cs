@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Layout;
 
 /// <summary>
 /// The PuzzleScene: the Puzzle and its Inspector references, "Sounds", the sweep effect, GenericDinoInfos, the menu
@@ -139,33 +140,6 @@ public static class PuzzleScene {
 		Audio(scintille, "scintille", 2f);
 	}
 	
-	static GameObject Obj (string name, GameObject parent, float x, float y, float z) {
-		GameObject g = new GameObject(name);
-		if (parent != null) {
-			g.transform.parent = parent.transform;
-			g.layer = parent.layer;
-		}
-		g.transform.localPosition = new Vector3(x, y, z);
-		g.transform.localScale = Vector3.one;
-		return g;
-	}
-	
-	static GameObject Cube (GameObject g) {
-		g.AddComponent<MeshFilter>().sharedMesh = Mesh.CreateCube("cube");
-		g.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-		return g;
-	}
-	
-	static T Widget<T> (string name, GameObject parent, float x, float y) where T : UIWidget {
-		return Obj(name, parent, x, y, 0).AddComponent<T>();
-	}
-	
-	/// <summary>A collider of w x h pixels: what NGUI's camera finds under the finger.</summary>
-	static GameObject Button (Component c, float w, float h) {
-		c.gameObject.AddComponent<BoxCollider>().size = new Vector3(w, h, 1f);
-		return c.gameObject;
-	}
-	
 	static Camera Cam (string name, GameObject parent, float z, float size, int mask) {
 		Camera c = Obj(name, parent, 0, 0, z).AddComponent<Camera>();
 		c.orthographic = true;
@@ -174,10 +148,4 @@ public static class PuzzleScene {
 		return c;
 	}
 	
-	static AudioSource Audio (GameObject g, string clip, float length) {
-		AudioSource a = g.AddComponent<AudioSource>();
-		a.clip = AudioClip.CreateSilent(clip, length);
-		a.playOnAwake = false;
-		return a;
-	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Layout;
 
 /// <summary>
 /// What every world scene has besides its places: the managers, the follow camera (FollowCamMoveWithGyro in the
@@ -25,11 +26,11 @@ public static class WorldGui {
 		new GameObject("Sole").AddComponent<Light>().type = LightType.Directional;
 		GameObject sounds = new GameObject("MondoSoundManager");
 		MondoSoundmanager sm = sounds.AddComponent<MondoSoundmanager>();
-		sm.actionButtonOn = WorldScenes.Sound(sounds, "button_on", 0.5f);
-		sm.felicitaIncrease = WorldScenes.Sound(sounds, "felicita_su", 1f);
-		sm.felicitaDecrease = WorldScenes.Sound(sounds, "felicita_giu", 1f);
+		sm.actionButtonOn = Audio(sounds, "button_on", 0.5f);
+		sm.felicitaIncrease = Audio(sounds, "felicita_su", 1f);
+		sm.felicitaDecrease = Audio(sounds, "felicita_giu", 1f);
 		
-		Camera main = WorldScenes.Obj("Main Camera", null, 0, 3f, -15f).AddComponent<Camera>();
+		Camera main = Obj("Main Camera", null, 0, 3f, -15f).AddComponent<Camera>();
 		main.tag = "MainCamera";
 		main.cullingMask = ~(1 << ui);
 		if (gyroCamera) {
@@ -39,13 +40,13 @@ public static class WorldGui {
 			main.gameObject.AddComponent<FollowCamMoveWithSwipeAndGyro>().target = dino;
 		}
 		
-		Camera cam = WorldScenes.Obj("UICamera", null, 1000f, 0, -10f).AddComponent<Camera>();
+		Camera cam = Obj("UICamera", null, 1000f, 0, -10f).AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 1f;
 		cam.cullingMask = 1 << ui;
 		cam.depth = 1;
 		cam.gameObject.AddComponent<UICamera>();
-		GameObject root = WorldScenes.Obj("GUI", cam.gameObject, 0, 0, 10f);
+		GameObject root = Obj("GUI", cam.gameObject, 0, 0, 10f);
 		root.transform.localScale = Vector3.one * 2f / Screen.height;
 		root.layer = ui;
 		
@@ -81,7 +82,7 @@ public static class WorldGui {
 		gyro.activeSwipeSpriteName = "swipe_on";
 		gyro.deactiveSwipeSpriteName = "swipe_off";
 		
-		GameObject felicita = WorldScenes.Obj("Felicita", root, -200f, 260f, 0);
+		GameObject felicita = Obj("Felicita", root, -200f, 260f, 0);
 		UISprite barSprite = Widget<UISprite>("Barra", felicita, 0, 0);
 		barSprite.spriteName = "barra";
 		BarraFelicita barra = barSprite.gameObject.AddComponent<BarraFelicita>();
@@ -89,7 +90,7 @@ public static class WorldGui {
 		barra.floatingScore = Widget<UILabel>("FloatingScore", barSprite.gameObject, 0, -40f);
 		barra.colore = Widget<UITexture>("Colore", barSprite.gameObject, -100f, 0);
 		barra.colore.transform.localScale = new Vector3(200f, 20f, 1f);
-		barra.particles = WorldScenes.Obj("Particelle", barSprite.gameObject, 0, 0, 0).AddComponent<ParticleSystem>();
+		barra.particles = Obj("Particelle", barSprite.gameObject, 0, 0, 0).AddComponent<ParticleSystem>();
 		
 		GameObject stick = Stick("Joystick", root, -340f, 160f, 160f);
 		stick.AddComponent<Joystick>().centerPoint = Widget<UISprite>("Centro", stick, 0, 0).transform;
@@ -106,13 +107,9 @@ public static class WorldGui {
 		return g;
 	}
 	
-	static T Widget<T> (string name, GameObject parent, float x, float y) where T : UIWidget {
-		return WorldScenes.Obj(name, parent, x, y, 0).AddComponent<T>();
-	}
-	
 	/// <summary>An object with a collider of w x h pixels: what NGUI's camera finds under the finger.</summary>
 	static GameObject Button (string name, GameObject parent, float x, float y, float w, float h) {
-		GameObject g = WorldScenes.Obj(name, parent, x, y, 0);
+		GameObject g = Obj(name, parent, x, y, 0);
 		g.AddComponent<BoxCollider>().size = new Vector3(w, h, 1f);
 		return g;
 	}

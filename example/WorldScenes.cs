@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using static Layout;
 
 /// <summary>
 /// The world scenes: Mondo1 for the walking dinosaurs, Mondo2 for the swimming plesiosauro, Mondo3 for the flying
@@ -115,7 +116,7 @@ public static class WorldScenes {
 		GameObject acqua = Place("Acqua", 0, 1f, 32f, 16f);
 		SoundWaterManager splash = acqua.AddComponent<SoundWaterManager>();
 		splash.splashSound = Obj("Splash", acqua, 0, 0, 0);
-		Sound(splash.splashSound, "splash", 1f);
+		Audio(splash.splashSound, "splash", 1f);
 		Place("ErbaZone", -20f, 1f, 0, 10f);
 		Place("ErbaTrigger", -20f, 1f, 0, 3f);
 		Place("DormiZone", 20f, 1f, 0, 10f);
@@ -206,31 +207,8 @@ public static class WorldScenes {
 		return g;
 	}
 	
-	internal static GameObject Obj (string name, GameObject parent, float x, float y, float z) {
-		GameObject g = new GameObject(name);
-		if (parent != null) {
-			g.transform.parent = parent.transform;
-			g.layer = parent.layer;
-		}
-		g.transform.localPosition = new Vector3(x, y, z);
-		g.transform.localScale = Vector3.one;
-		return g;
-	}
-	
-	static GameObject Cube (GameObject g) {
-		g.AddComponent<MeshFilter>().sharedMesh = Mesh.CreateCube("cube");
-		g.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-		return g;
-	}
-	
 	internal static AudioClip Clip (string name, float length) {
 		return AudioClip.CreateSilent(name, length);
 	}
 	
-	internal static AudioSource Sound (GameObject g, string clip, float length) {
-		AudioSource a = g.AddComponent<AudioSource>();
-		a.playOnAwake = false;
-		a.clip = Clip(clip, length);
-		return a;
-	}
 }

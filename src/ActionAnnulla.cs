@@ -17,8 +17,10 @@ public class ActionAnnulla : MonoBehaviour {
 		EnableButton (false);
 	}
 	 
-	// NGUI's UICamera sends OnClick; it counts only while the button scripts are enabled.
-	void OnClick() { UIButton button = GetComponent<UIButton>(); if (button == null || button.enabled) OnValidClick(); }
+	// NGUI's UICamera sends OnClick while the collider is on.
+	void OnClick() {
+		OnValidClick();
+	}
 	
 	void OnValidClick() {
 		mondoController.GetDino().SendMessage(methodName, SendMessageOptions.DontRequireReceiver);

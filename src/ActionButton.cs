@@ -48,7 +48,11 @@ public class ActionButton : MonoBehaviour {
 	}
 	 
 	// NGUI's UICamera sends OnClick; it counts only while the button scripts are enabled.
-	void OnClick() { UIButton button = GetComponent<UIButton>(); if (button == null || button.enabled) OnValidClick(); }
+	void OnClick() {
+		if (uiButton == null || uiButton.enabled) {
+			OnValidClick();
+		}
+	}
 	
 	void OnValidClick() {
 		// Clicks on an off button are ignored and are not logged.

@@ -128,11 +128,6 @@ public class DinoAIBase : MonoBehaviour {
 		EasyTouch.On_SimpleTap -= On_SimpleTap;
 	}
 
-	void OnDestroy()
-	{
-		EasyTouch.On_SimpleTap -= On_SimpleTap;
-	}
-
 	void On_SimpleTap(Gesture gesture)
 	{
 		// Taps on child colliders count too, so a model split across several colliders reacts

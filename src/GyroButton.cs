@@ -32,7 +32,12 @@ public class GyroButton : MonoBehaviour {
 	}
 	
 	// NGUI's UICamera sends OnClick; it counts only while the button scripts are enabled.
-	void OnClick() { UIButton button = GetComponent<UIButton>(); if (button == null || button.enabled) OnValidClick(); }
+	void OnClick(){
+		UIButton button = GetComponent<UIButton>();
+		if(button == null || button.enabled) {
+			OnValidClick();
+		}
+	}
 	
 	void OnValidClick(){
 		// Any mode other than GYRO switches to GYRO, so the button always flips between the two.

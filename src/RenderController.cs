@@ -72,13 +72,17 @@ public class RenderController : MonoBehaviour {
 			return;
 		}
 
-		luce = Avanza(luceDa, luceA, luceInizio, luceDurata);
-		for (int i = 0; i < luci.Length; i++) {
-			if (luci[i] != null) {
-				luci[i].intensity = intensitaOriginali[i] * Mathf.Lerp(intensitaSpenta, 1f, luce);
+		// The lights are touched only while they change.
+		float nuovaLuce = Avanza(luceDa, luceA, luceInizio, luceDurata);
+		if (nuovaLuce != luce) {
+			luce = nuovaLuce;
+			for (int i = 0; i < luci.Length; i++) {
+				if (luci[i] != null) {
+					luci[i].intensity = intensitaOriginali[i] * Mathf.Lerp(intensitaSpenta, 1f, luce);
+				}
 			}
+			RenderSettings.ambientLight = Color.Lerp(ambienteSpento, ambienteOriginale, luce);
 		}
-		RenderSettings.ambientLight = Color.Lerp(ambienteSpento, ambienteOriginale, luce);
 
 		alpha = Avanza(alphaDa, alphaA, alphaInizio, alphaDurata);
 	}

@@ -116,7 +116,8 @@ public class EasyTouch : MonoBehaviour {
 		if (mPicked != null) mPicked.SendMessage(message, Make(isEnd), SendMessageOptions.DontRequireReceiver);
 	}
 
-	static void Raise (Delegate list, Action<Delegate> call) {
+	// calls each handler whose owner is not destroyed (also Billing's)
+	internal static void Raise (Delegate list, Action<Delegate> call) {
 		if (list == null) return;
 		foreach (Delegate h in list.GetInvocationList()) {
 			if (!(h.Target is UnityEngine.Object) || (UnityEngine.Object)h.Target != null) call(h);

@@ -134,14 +134,14 @@ public static class Billing {
 		requests.Add(productId);
 		bool paid = mPaid.Contains(productId);
 		Host.Out.WriteLine("[Billing] purchase " + productId + (paid ? ": paid" : ": unpaid"));
-		if (paid) Raise(purchaseSucceededEvent, h => ((Action<string>)h)(productId));
-		else Raise(purchaseFailedEvent, h => ((Action<string, string>)h)(productId, "unpaid"));
+		if (paid) EasyTouch.Raise(purchaseSucceededEvent, h => ((Action<string>)h)(productId));
+		else EasyTouch.Raise(purchaseFailedEvent, h => ((Action<string, string>)h)(productId, "unpaid"));
 	}
 
 	public static void restoreTransactions () {
 		Host.Out.WriteLine("[Billing] restore: " + mPaid.Count + " paid product(s)");
 		foreach (string id in mPaid.ToArray()) {
-			Raise(purchaseRestoredEvent, h => ((Action<string>)h)(id));
+			EasyTouch.Raise(purchaseRestoredEvent, h => ((Action<string>)h)(id));
 		}
 	}
 
@@ -153,14 +153,6 @@ public static class Billing {
 	public static void Reset () {
 		mPaid.Clear();
 		requests.Clear();
-	}
-
-	// calls each handler, skipping those whose object has been destroyed
-	static void Raise (Delegate list, Action<Delegate> call) {
-		if (list == null) return;
-		foreach (Delegate h in list.GetInvocationList()) {
-			if (!(h.Target is UnityEngine.Object) || (UnityEngine.Object)h.Target != null) call(h);
-		}
 	}
 }
 

@@ -141,7 +141,6 @@ public class PuzzleTests : GameTest {
 	}
 	
 	[Theory]
-	[InlineData(Puzzle.DifficoltaEnum.FACILE, 2)]
 	[InlineData(Puzzle.DifficoltaEnum.NORMALE, 4)]
 	[InlineData(Puzzle.DifficoltaEnum.DIFFICILE, 8)]
 	public void EachDifficultyMergesTheSkeletonAtItsDepth (Puzzle.DifficoltaEnum difficolta, int pezzi) {

@@ -205,21 +205,6 @@ public class WorldTests : GameTest {
 	}
 	
 	[Fact]
-	public void Job17_ThePteranodonTakesOffAtFullSpeedAndLandsWhenSlowed () {
-		World("Mondo3");
-		FlyCharacterMotor motor = dino.GetComponent<FlyCharacterMotor>();
-		Hold(0, 0, 1);
-		Hold(0, 60, 60);
-		Assert.Equal(FlyCharacterMotor.FlyState.FLY, motor.State);
-		Assert.True(dino.transform.position.y > 4);
-		Assert.True(dino.animation.IsPlaying("fly"));
-		Release();
-		Wait(3);
-		Assert.Equal(0, dino.transform.position.y, 1);
-		Assert.Equal(FlyCharacterMotor.FlyState.TERRA, motor.State);
-	}
-	
-	[Fact]
 	public void Job18_AfterHalfAMinuteStandingStillTheDinoGetsSadder_TheBarShowsTheChange () {
 		World("Mondo1");
 		float start = Time.time;
@@ -240,7 +225,7 @@ public class WorldTests : GameTest {
 	}
 	
 	[Fact]
-	public void Job19_FishAreToppedUp_ShadowsPass_TheLakeSplashes () {
+	public void Job19_FishSwimInTheirZone_ShadowsPass_TheLakeSplashes () {
 		World("Mondo2");
 		FishController[] fish = UnityEngine.Object.FindObjectsOfType<FishController>();
 		Assert.Equal(4, fish.Length);
@@ -428,17 +413,23 @@ public class WorldTests : GameTest {
 	}
 	
 	[Fact]
-	public void TheFlyerTakesOffOnlyAboveTwoThirdsOfTopSpeedAndLandsBelowHalf () {
+	public void Job17_ThePteranodonTakesOffOnlyAboveTwoThirdsOfTopSpeedFliesAndLandsBelowHalf () {
 		World("Mondo3");
 		FlyCharacterMotor motor = dino.GetComponent<FlyCharacterMotor>();
 		Hold(0, 0, 1);
 		Hold(0, 38, 30);
 		Assert.Equal(FlyCharacterMotor.FlyState.TERRA, motor.State);
-		Hold(0, 60, 45);
+		Hold(0, 60, 60);
 		Assert.Equal(FlyCharacterMotor.FlyState.FLY, motor.State);
+		Assert.True(dino.transform.position.y > 4);
+		Assert.True(dino.animation.IsPlaying("fly"));
 		Hold(0, 38, 30);
 		Assert.Equal(FlyCharacterMotor.FlyState.FLY, motor.State);
 		Hold(0, 26, 10);
 		Assert.Equal(FlyCharacterMotor.FlyState.LAND, motor.State);
+		Release();
+		Wait(3);
+		Assert.Equal(0, dino.transform.position.y, 1);
+		Assert.Equal(FlyCharacterMotor.FlyState.TERRA, motor.State);
 	}
 }

@@ -18,7 +18,7 @@ namespace UnityEngine
 		string mName = "";
 
 		public virtual string name { get { return mName; } set { mName = value; } }
-		public int GetInstanceID() { return instanceId; }
+		internal int GetInstanceID() { return instanceId; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b); }
@@ -389,7 +389,7 @@ namespace UnityEngine
 		}
 		internal static bool IsLive(GameObject g) { return g != null && !g.destroyed && !g.isAsset; }
 		// live scene objects (inactive ones too), in creation order; a snapshot
-		public static List<GameObject> LiveObjects() { return objects.FindAll(g => !g.destroyed); }
+		internal static List<GameObject> LiveObjects() { return objects.FindAll(g => !g.destroyed); }
 		internal static List<Object> FindAll(Type type)
 		{
 			List<Object> l = new List<Object>();
@@ -422,7 +422,7 @@ namespace UnityEngine
 					if (m.Name != name || m.IsGenericMethodDefinition) continue;
 					int n = m.GetParameters().Length;
 					if (n == argCount) { found = m; break; }
-					if (n <= 1 && other == null) other = m;
+					if (n == 0 && other == null) other = m;
 				}
 			}
 			return methodCache[key] = found ?? other;
@@ -506,9 +506,9 @@ namespace UnityEngine
 		}
 		// while deferred, components added wait for their Awake/OnEnable until EndDefer (a scene's objects all
 		// exist, with their Inspector values, before any Awake)
-		public static void BeginDefer() { deferDepth++; }
+		internal static void BeginDefer() { deferDepth++; }
 		internal static void ClearDeferred() { deferDepth = 0; deferred.Clear(); }
-		public static void EndDefer()
+		internal static void EndDefer()
 		{
 			if (--deferDepth > 0) return;
 			List<Component> l = new List<Component>(deferred);
@@ -649,7 +649,7 @@ namespace UnityEngine
 		// copies fields as Unity's serializer would: for scripts, public or [SerializeField] fields of serializable
 		// types; for built-in components, every field. References into the copied hierarchy go through remap;
 		// arrays, lists and [Serializable] classes are copied
-		public static void CopyFields(object src, object dst, Func<Object, Object> remap)
+		internal static void CopyFields(object src, object dst, Func<Object, Object> remap)
 		{
 			bool script = src is MonoBehaviour;
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)

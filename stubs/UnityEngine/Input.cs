@@ -51,7 +51,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mDownEdge; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mUpEdge; }
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		internal static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return upNow.Contains(key); }
 		// Unity's names of the digit, letter and space keys are their characters, which are their codes
 		public static bool GetKeyDown(string name) { return downNow.Contains((KeyCode)name[0]); }

@@ -23,7 +23,7 @@ namespace UnityEngine
 		}
 		public static float time { get { return (float)timeD; } }
 		public static float deltaTime { get { return mDelta; } }
-		public static int frameCount { get { return frames; } }
+		internal static int frameCount { get { return frames; } }
 	}
 
 	public static class Application

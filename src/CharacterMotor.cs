@@ -44,12 +44,7 @@ public abstract class CharacterMotor : MonoBehaviour {
 	/// </summary>
 	public Vector3 desiredMovementDirection {
 		get { return movementDirection; }
-		set {
-			movementDirection = value;
-			if (movementDirection.magnitude > 1) {
-				movementDirection = movementDirection.normalized;
-			}
-		}
+		set { movementDirection = Taglia(value); }
 	}
 
 	/// <summary>
@@ -58,12 +53,11 @@ public abstract class CharacterMotor : MonoBehaviour {
 	/// </summary>
 	public Vector3 desiredFacingDirection {
 		get { return facingDirection; }
-		set {
-			facingDirection = value;
-			if (facingDirection.magnitude > 1) {
-				facingDirection = facingDirection.normalized;
-			}
-		}
+		set { facingDirection = Taglia(value); }
+	}
+
+	private static Vector3 Taglia(Vector3 v) {
+		return v.magnitude > 1 ? v.normalized : v;
 	}
 
 	/// <summary>

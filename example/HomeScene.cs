@@ -57,12 +57,9 @@ public static class HomeScene {
 	public static void Layout () {
 		int ui = LayerMask.NameToLayer("UI");
 		GenericDinoInfos infos = CreateGenericDinoInfos();
-		// The price the store gave last time, as the purchase panel reads it
-		foreach (GenericDinoInfo info in infos.infos) {
-			if (!PlayerPrefs.HasKey("price_" + info.productId)) {
-				PlayerPrefs.SetString("price_" + info.productId, "0,89 €");
-			}
-		}
+		// The store's price list, which the game asks for when Home starts
+		Billing.prices["pack_1"] = "0,89 €";
+		Billing.prices["pack_2"] = "1,79 €";
 		new GameObject("EasyTouch").AddComponent<EasyTouch>();
 		new GameObject("HappyController").AddComponent<HappyController>();
 		GameObject sounds = new GameObject("Sounds");

@@ -14,6 +14,10 @@ public class BtnMondoDaHomeEvents : MonoBehaviour
     
     void OnClick()
     {
+        if (!GameObject.Find("GenericDinoInfos").GetComponent<GenericDinoInfos>().isPurchasedDinoNamed(CurrentState.DinoName))
+        {
+            return;
+        }
         float fadeTime = 1f;
         float delay = 1f;
         // Black at zero alpha, handed to ChangeLevel as the fade colour.

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /* Description:     I widgets della home: vista home (0) e vista scheda (1), la scheda del dino e lo schermo di acquisto.
- *                  Gli acquisti passano dallo store: solo un acquisto pagato (o ripristinato) sblocca i dino del suo prodotto
+ *                  Gli acquisti e i prezzi passano dallo store: solo un acquisto pagato (o ripristinato) sblocca i dino del suo prodotto
  **/
 public class GUIController : MonoBehaviour {
 	public SchedaPanel schedaPanel;
@@ -34,12 +34,14 @@ public class GUIController : MonoBehaviour {
 		Billing.purchaseSucceededEvent += OnPurchaseSucceeded;
 		Billing.purchaseFailedEvent += OnPurchaseFailed;
 		Billing.purchaseRestoredEvent += OnPurchaseRestored;
+		Billing.productDataReceivedEvent += OnProductDataReceived;
 	}
 	
 	void OnDisable () {
 		Billing.purchaseSucceededEvent -= OnPurchaseSucceeded;
 		Billing.purchaseFailedEvent -= OnPurchaseFailed;
 		Billing.purchaseRestoredEvent -= OnPurchaseRestored;
+		Billing.productDataReceivedEvent -= OnProductDataReceived;
 	}
 	
 	#region viste
@@ -68,8 +70,12 @@ public class GUIController : MonoBehaviour {
 	
 	#region scheda
 	
+	//sopra la vista home la lista e scegli si spengono, come nella vista scheda
 	public void showScheda () {
 		schedaVisibile = true;
+		if(stato == 0){
+			Mostra(widgetsHome, false, durataFade);
+		}
 		schedaPanel.gameObject.SetActive(true);
 		schedaPanel.InitWithDino(homeController.GetActualDinoInfo());
 		schedaPanel.Show(durataFade);
@@ -77,6 +83,9 @@ public class GUIController : MonoBehaviour {
 	
 	public void hideScheda () {
 		schedaVisibile = false;
+		if(stato == 0){
+			Mostra(widgetsHome, true, durataFade);
+		}
 		schedaPanel.Hide(durataFade);
 		StartCoroutine(spegniRoutine(schedaPanel.gameObject));
 	}
@@ -135,6 +144,12 @@ public class GUIController : MonoBehaviour {
 		Debug.Log("acquisto non riuscito: " + productId + " " + error);
 	}
 	
+	//il prezzo dato dallo store, letto da AcquistoPanel
+	void OnProductDataReceived (string productId, string price) {
+		PlayerPrefs.SetString("price_" + productId, price);
+		PlayerPrefs.Save();
+	}
+	
 	//la chiave letta da GenericDinoInfos.isPurchasedDinoNamed
 	private void registraAcquisto (string productId) {
 		PlayerPrefs.SetInt(genericDinoInfos.bundleIdentifier + "." + productId, 1);
@@ -145,6 +160,11 @@ public class GUIController : MonoBehaviour {
 		//dopo il primo frame, quando la home ha avviato tutto
 		yield return null;
 		Billing.restoreTransactions();
+		string[] productIds = new string[genericDinoInfos.infos.Length];
+		for(int i = 0; i < productIds.Length; i++){
+			productIds[i] = genericDinoInfos.infos[i].productId;
+		}
+		Billing.requestProductData(productIds);
 	}
 	
 	#endregion

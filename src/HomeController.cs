@@ -268,13 +268,13 @@ public class HomeController : MonoBehaviour
 	public void OnThumbClick(int index, GameObject btn)
 	{
 		// A first tap centres the thumbnail and switches the model; tapping the already-centred
-		// one opens the scheda or the purchase screen.
+		// one, once it is the dino shown, opens the scheda or the purchase screen.
 		if(!menuBottom.isCentered(btn)){ //primo click
 			
 			menuBottom.center(btn);
 			
 			changeDino(index, true);
-		}else{ //secondo click
+		}else if(index == indexActualDino){ //secondo click
 			OnDinoSelected();
 		}
 	}

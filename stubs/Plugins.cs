@@ -1,6 +1,7 @@
 // Stand-in for the plug-ins and services the game calls: Flurry analytics, Etcetera's alerts and toasts, the Google
-// Play expansion files (in GooglePlayDownloader.ExpansionPath), CameraFade, the store's billing (unpaid unless a
-// test called PayForTest) and the locomotion helpers (Util). What a device would show is printed to Host.Out.
+// Play expansion files (in GooglePlayDownloader.ExpansionPath), CameraFade, the store's billing (prices from a list
+// the host sets; unpaid unless a test called PayForTest) and the locomotion helpers (Util). What a device would show
+// is printed to Host.Out.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -121,6 +122,10 @@ public static class Billing {
 	public static event Action<string> purchaseSucceededEvent;
 	public static event Action<string, string> purchaseFailedEvent;
 	public static event Action<string> purchaseRestoredEvent;
+	public static event Action<string, string> productDataReceivedEvent;
+
+	// each product's price string as the store lists it: the host sets it
+	public static Dictionary<string, string> prices = new Dictionary<string, string>();
 
 	static List<string> mPaid = new List<string>();
 	// every product asked for
@@ -145,6 +150,13 @@ public static class Billing {
 		}
 	}
 
+	// answers with the id and price of each listed product asked for
+	public static void requestProductData (string[] productIds) {
+		foreach (string id in new HashSet<string>(productIds)) {
+			if (prices.ContainsKey(id)) EasyTouch.Raise(productDataReceivedEvent, h => ((Action<string, string>)h)(id, prices[id]));
+		}
+	}
+
 	// makes the product paid: only a test calls this
 	public static void PayForTest (string productId) {
 		if (!mPaid.Contains(productId)) mPaid.Add(productId);
@@ -153,6 +165,7 @@ public static class Billing {
 	public static void Reset () {
 		mPaid.Clear();
 		requests.Clear();
+		prices.Clear();
 	}
 }
 

@@ -141,14 +141,15 @@ public class HomeTests : GameTest {
 	
 	[Fact]
 	public void AnUnpaidPurchaseStaysLockedAndCloseHidesThePanel () {
-		Home("apatosauro");
+		Home("pachiocefalo");
 		Tap(480, 90);
 		Wait(0.5f);
+		Assert.EndsWith("1,79 €", Text("Prezzo"));
 		Tap(480, 170);
 		Wait(1f);
-		Assert.Equal(new[] { "pack_1" }, Billing.requests);
-		Assert.False(PlayerPrefs.HasKey(Bundle + "pack_1"));
-		Assert.True(Locked("apatosauro"));
+		Assert.Equal(new[] { "pack_2" }, Billing.requests);
+		Assert.False(PlayerPrefs.HasKey(Bundle + "pack_2"));
+		Assert.True(Locked("pachiocefalo"));
 		Assert.NotNull(Find("Acquisto"));
 		Tap(780, 570);
 		Wait(1f);
@@ -208,6 +209,28 @@ public class HomeTests : GameTest {
 		Assert.Equal("Home", Host.LoadedScene);
 		Assert.NotNull(Find("Acquisto"));
 		Assert.Null(Find("Voci"));
+	}
+	
+	[Fact]
+	public void ALockedDinoCannotBeOpenedOrPlayedFromHome () {
+		Home("pteranodonte");
+		Tap(900, 590);
+		Tap(880, 260);
+		Wait(1f);
+		Tap(670, 40);
+		Wait(3f);
+		Assert.Equal("pteranodonte", CurrentState.DinoName);
+		Tap(880, 200);
+		Wait(1f);
+		Drag(670, 90, 480, 90);
+		Wait(0.3f);
+		Tap(480, 90);
+		Wait(3f);
+		Assert.Equal("apatosauro", CurrentState.DinoName);
+		Assert.Null(Find("Scheda"));
+		Tap(80, 510);
+		Wait(3f);
+		Assert.Equal("Home", Host.LoadedScene);
 	}
 	
 	[Fact]

@@ -11,6 +11,7 @@ using UnityEngine;
 ///   drag x1 y1 x2 y2 [frames]      down, moves in steps over frames (default 10), up
 ///   key name                       a KeyCode name (escape, space...), pressed and released
 ///   wait seconds                   runs frames for that much game time
+///   tilt x y z                     the device's attitude (DINO_GYRO), Euler angles in degrees
 ///   show                           prints Screen()
 /// </summary>
 public static class Commands {
@@ -49,6 +50,9 @@ public static class Commands {
 			case "wait":
 				Host.Wait(F(w[1]));
 				return true;
+			case "tilt":
+				Host.GyroAttitude = Quaternion.Euler(F(w[1]), F(w[2]), F(w[3]));
+				return true;
 			case "show":
 				Host.Out.Write(Screen());
 				return true;
@@ -60,14 +64,23 @@ public static class Commands {
 	}
 	
 	/// <summary>
-	/// The loaded scene, the fade over it, the active widgets (text, sprite or texture, effective alpha, screen position)
-	/// and the names of the active root objects.
+	/// The loaded scene, the fade over it, the lights dimmed from day (the layouts' intensity 1), the full-screen dark
+	/// drawn in the frame, the active widgets (text, sprite or texture, effective alpha, screen position) and the names
+	/// of the active root objects.
 	/// </summary>
 	public static string Screen () {
 		StringBuilder s = new StringBuilder();
 		s.Append("scene ").Append(Host.LoadedScene).Append('\n');
 		if (CameraFade.instance != null && CameraFade.instance.alpha > 0f) {
 			s.AppendFormat(CultureInfo.InvariantCulture, "  fade alpha {0:0.##}\n", CameraFade.instance.alpha);
+		}
+		foreach (Light l in UnityEngine.Object.FindObjectsOfType<Light>()) {
+			if (l.intensity != 1f) {
+				s.AppendFormat(CultureInfo.InvariantCulture, "  light {0} intensity {1:0.##}\n", l.name, l.intensity);
+			}
+		}
+		if (GL.Drawn != null) {
+			s.AppendFormat(CultureInfo.InvariantCulture, "  dark alpha {0:0.##}\n", GL.Drawn.Value.a);
 		}
 		foreach (UIWidget w in UnityEngine.Object.FindObjectsOfType<UIWidget>()) {
 			if (!w.enabled) {

@@ -11,6 +11,7 @@ public static class Program {
 		Host.PrefsPath = Setting("DINO_PREFS", "playerprefs.txt");
 		GooglePlayDownloader.ExpansionPath = Setting("DINO_EXPANSION_PATH", null);
 		string firstScene = Setting("DINO_FIRST_SCENE", "InitialStartUp");
+		Host.GyroSupported = Setting("DINO_GYRO", null) != null;
 		
 		Scenes.RegisterAll();
 		Application.LoadLevel(firstScene);
@@ -19,13 +20,15 @@ public static class Program {
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null) {
 			if (!Commands.Run(line)) {
-				Console.WriteLine("? " + line.Trim() + "   (tap x y | drag x1 y1 x2 y2 [frames] | key name | wait seconds | show)");
+				Console.WriteLine("? " + line.Trim() + "   (tap x y | drag x1 y1 x2 y2 [frames] | key name | wait seconds | tilt x y z | show)");
 			}
 			Host.Step(3);
 		}
 		if (Host.QuitRequested) {
 			Console.WriteLine("quit");
 		}
+		// as Unity does when the application quits
+		PlayerPrefs.Save();
 		return 0;
 	}
 	

@@ -86,7 +86,7 @@ public class Puzzle : MonoBehaviour
         // together.
         if (string.IsNullOrEmpty(dinoName))
         {
-            dinoName = DefaultDinoName;
+            dinoName = CurrentState.DinoName = DefaultDinoName;
             diff = difficolta;
         }
 

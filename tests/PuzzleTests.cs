@@ -141,6 +141,20 @@ public class PuzzleTests : GameTest {
 	}
 	
 	[Theory]
+	[InlineData("Gioco", "Mondo1", 0)]
+	[InlineData("PuzzleDifficile", "PuzzleScene", 8)]
+	public void TheMenuOfAPuzzleSceneStartedDirectlyGoesToTheWorldAndToAnotherDifficulty (string scelta, string scena, int ossa) {
+		Load("PuzzleScene");
+		Wait(12f);
+		Vinci();
+		Wait(8f);
+		Scegli(scelta);
+		Wait(13f);
+		Assert.Equal(scena, Host.LoadedScene);
+		Assert.Equal(ossa, Object.FindObjectsOfType<Osso>().Length);
+	}
+	
+	[Theory]
 	[InlineData(Puzzle.DifficoltaEnum.NORMALE, 4)]
 	[InlineData(Puzzle.DifficoltaEnum.DIFFICILE, 8)]
 	public void EachDifficultyMergesTheSkeletonAtItsDepth (Puzzle.DifficoltaEnum difficolta, int pezzi) {

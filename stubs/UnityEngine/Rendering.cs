@@ -239,7 +239,7 @@ namespace UnityEngine
 		public static void DrawWireSphere(Vector3 center, float radius) { Add("WireSphere", center, Vector3.one * (2f * radius), radius); }
 	}
 
-	// Low-level drawing: nothing is drawn; the colour, the ortho flag (pushed and popped) and the primitive being built are kept.
+	// Low-level drawing: nothing is drawn; the colour, the ortho flag (pushed and popped), the primitive being built and the frame of the last one ended are kept.
 	public sealed class GL
 	{
 		public const int QUADS = 7;
@@ -247,6 +247,7 @@ namespace UnityEngine
 		internal static bool ortho;
 		internal static int mode = -1;
 		internal static readonly List<Vector3> vertices = new List<Vector3>();
+		static int endFrame = -1;
 		static readonly Stack<bool> stack = new Stack<bool>();
 
 		public static void Color(UnityEngine.Color c) { color = c; }
@@ -261,13 +262,16 @@ namespace UnityEngine
 		}
 
 		public static void Vertex3(float x, float y, float z) { vertices.Add(new Vector3(x, y, z)); }
-		public static void End() { mode = -1; }
+		public static void End() { mode = -1; endFrame = Time.frameCount; }
+		// the colour of a primitive ended in the frame just run, else null (what the host shows)
+		public static UnityEngine.Color? Drawn { get { return endFrame == Time.frameCount ? color : (UnityEngine.Color?)null; } }
 
 		internal static void Reset()
 		{
 			color = UnityEngine.Color.white;
 			ortho = false;
 			mode = -1;
+			endFrame = -1;
 			vertices.Clear();
 			stack.Clear();
 		}

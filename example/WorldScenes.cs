@@ -8,11 +8,14 @@ using static Layout;
 /// pteranodonte. Each holds only the chosen dinosaur (CurrentState.DinoName; the scene's default when the name is not
 /// of its kind, as MondoController picks the dino by that name) at the origin facing +z, the places its actions lead
 /// to, the sleeping friend, the managers the scripts find (MondoController, "MondoSoundManager", HappyController,
-/// HappyControllerInGame, RenderController, EasyTouch), the follow camera and the NGUI GUI (WorldGui.cs).
+/// HappyControllerInGame, RenderController, EasyTouch), the follow camera and the NGUI GUI (WorldGui.cs). The ground,
+/// the sea floor, the places and the fences are in the layer that taps don't pick, so a swipe over them turns the camera.
 /// Land (Mondo1, Mondo3), x/z on the ground at y 0, each zone (turns its button on) around its smaller trigger (where
 /// the action happens): water ahead at z 15..25 (WaterTrigger at z 22, the lake "Acqua" with its splash beyond z 24), grass
-/// at x -20, the sleeping place at x 20, the steak behind at z -20, the friend at (-20, -20), fences ("Recinti") at 60.
-/// Sea (Mondo2), surface at y 0, floor at y -8: the dino at y -3, weed at x -20, the sleeping place at x 20 near the
+/// at x -20, the sleeping place at x 20, the steak behind at z -20, the friend at (-20, -20), fences ("Recinti") at 60,
+/// 200 high so that they hold a flyer too.
+/// Sea (Mondo2), surface at y 0, floor at y -8: the dino at y -3 (its mouth a trigger with its own kinematic rigidbody,
+/// so that only the mouth hears what the mouth touches), weed at x -20, the sleeping place at x 20 near the
 /// floor, the fish zone ahead (sphere at z 20, fish from FishGenerator, shadows from FishesController), the friend at
 /// (-15, 20) on the floor.
 /// </summary>
@@ -26,7 +29,7 @@ public static class WorldScenes {
 	static readonly string[] WalkClips = { "locomotion 1 loop", "locomotion_triste 1 loop", "locomotion_felice 1 loop",
 		"roar 1.5", "drink 2", "corica 1.5", "eat 2", "rifiuto 1.5", "sleep 1", "angry 1.5" };
 	static readonly string[] FlyClips = { "takeoff 1", "fly 1 loop", "land 1" };
-	static readonly string[] SwimClips = { "nuota 1 loop", "corri 1 loop", "roar 1.5", "eat 1", "corica 1.5", "sleep 1" };
+	static readonly string[] SwimClips = { "nuota 1 loop", "corri 1 loop", "roar 1.5", "eat 1", "rifiuto 1.5", "corica 1.5", "sleep 1" };
 	
 	/// <summary>The worlds load nothing by name: their prefabs (fish, blood, shadows) are Inspector references.</summary>
 	public static void RegisterResources () {
@@ -64,10 +67,12 @@ public static class WorldScenes {
 		SphereCollider mouth = bocca.AddComponent<SphereCollider>();
 		mouth.isTrigger = true;
 		mouth.radius = 1f;
+		bocca.AddComponent<Rigidbody>().isKinematic = true;
 		bocca.AddComponent<SwimBocca>();
 		Obj("stomaco", dino, 0, 0, 0);
 		
 		Obj("Fondale", null, 0, -9f, 0).AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
+		GameObject.Find("Fondale").layer = LayerMask.NameToLayer("Ignore Raycast");
 		Place("ErbaZone", -20f, -5f, 0, 12f);
 		Place("ErbaTrigger", -20f, -5f, 0, 4f);
 		Place("DormiZone", 20f, -5f, 0, 12f);
@@ -111,6 +116,7 @@ public static class WorldScenes {
 	/// <summary>Ground, water, grass, sleeping place, steak, friend and fences of Mondo1 and Mondo3.</summary>
 	static void Land () {
 		Obj("Terreno", null, 0, -0.5f, 0).AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+		GameObject.Find("Terreno").layer = LayerMask.NameToLayer("Ignore Raycast");
 		Place("WaterZone", 0, 1f, 20f, 10f);
 		Place("WaterTrigger", 0, 1f, 22f, 2f);
 		GameObject acqua = Place("Acqua", 0, 1f, 32f, 16f);
@@ -131,9 +137,10 @@ public static class WorldScenes {
 		amico.AddComponent<DinoCharacterController>();
 		amico.AddComponent<DinoAIAmico>();
 		GameObject recinti = Obj("Recinti", null, 0, 0, 0);
+		recinti.layer = LayerMask.NameToLayer("Ignore Raycast");
 		foreach (float x in new float[] { -60f, 60f }) {
-			Obj("Recinto", recinti, x, 1f, 0).AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 121f);
-			Obj("Recinto", recinti, 0, 1f, x).AddComponent<BoxCollider>().size = new Vector3(121f, 4f, 1f);
+			Obj("Recinto", recinti, x, 99f, 0).AddComponent<BoxCollider>().size = new Vector3(1f, 200f, 121f);
+			Obj("Recinto", recinti, 0, 99f, x).AddComponent<BoxCollider>().size = new Vector3(121f, 200f, 1f);
 		}
 	}
 	

@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Day and night of a world scene. spegni dims the lights (to intensitaSpenta of their intensity)
 /// and the ambient light (to ambienteSpento) over a duration, accendi brings them back to what
-/// they were at Start; dissolvi fades a full-screen quad of coloreDissolvenza to an alpha (1 black,
-/// 0 clear) over a duration. A new call starts from where the previous one has got to.
+/// they were at Start and clears the fade over the same duration; dissolvi fades a full-screen
+/// quad of coloreDissolvenza to an alpha (1 black, 0 clear) over a duration. A new call starts
+/// from where the previous one has got to.
 /// </summary>
 public class RenderController : MonoBehaviour {
 
@@ -56,6 +57,7 @@ public class RenderController : MonoBehaviour {
 		luceA = 1f;
 		luceInizio = Time.time;
 		luceDurata = duration;
+		dissolvi(duration, 0f);
 	}
 
 	public void dissolvi(float duration, float alpha)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -74,7 +75,7 @@ public class WorldTests : GameTest {
 		Assert.Contains("Score label \"38%\"", Screen());
 		
 		Vector3 before = Camera.main.transform.position;
-		Drag(300, 450, 500, 450);
+		Drag(300, 200, 500, 200);
 		Assert.True(Camera.main.transform.position.x < before.x - 1);
 		
 		Tap(80, 580);
@@ -380,6 +381,29 @@ public class WorldTests : GameTest {
 	}
 	
 	[Fact]
+	public void TheSwimmerRefusesTheWeedOnce_TheGuiComesBack () {
+		World("Mondo2");
+		dino.SendMessage("OnButtonErba");
+		Wait(15);
+		Assert.False(Paused());
+		Assert.Single(Output.ToString().Split('\n'), l => l.Trim() == "set");
+		Assert.True(Bar() < 60);
+	}
+	
+	[Fact]
+	public void AnnullaOfTheSwimmersSleepInTheDarkBringsTheDayBack () {
+		World("Mondo2");
+		RenderController render = UnityEngine.Object.FindObjectOfType<RenderController>();
+		Func<float> buio = () => (float)typeof(RenderController).GetField("alpha", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(render);
+		dino.SendMessage("OnButtonDormi");
+		Wait(16);
+		Assert.Equal(1f, buio());
+		dino.SendMessage("OnButtonAnnulla");
+		Wait(6);
+		Assert.Equal(0f, buio());
+	}
+	
+	[Fact]
 	public void TheSteakShrinksWithEachBiteAndRegrowsAStepEveryTenSeconds () {
 		World("Mondo1");
 		Bistecca bistecca = Find("Bistecca").GetComponent<Bistecca>();
@@ -431,5 +455,14 @@ public class WorldTests : GameTest {
 		Wait(3);
 		Assert.Equal(0, dino.transform.position.y, 1);
 		Assert.Equal(FlyCharacterMotor.FlyState.TERRA, motor.State);
+	}
+	
+	[Fact]
+	public void TheFlyerStaysOverTheGroundAfterALongFlight () {
+		World("Mondo3");
+		Drag(140, 140, 140, 740, 600);
+		Wait(8);
+		Assert.InRange(dino.transform.position.z, 50, 60);
+		Assert.Equal(0, dino.transform.position.y, 1);
 	}
 }

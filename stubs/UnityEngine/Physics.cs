@@ -204,6 +204,7 @@ namespace UnityEngine
 		public float angularDrag = 0.05f;
 		public float maxAngularVelocity = 7f;
 		public bool useGravity = true;
+		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		[NonSerialized] Vector3 spin, force, torque;
 
@@ -381,7 +382,7 @@ namespace UnityEngine
 		{
 			if (dt > 0f)
 				foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
-					if (rb.gameObject.activeInHierarchy) {
+					if (rb.gameObject.activeInHierarchy && !rb.isKinematic) {
 						rb.Integrate(dt);
 						Resolve(rb);
 					}

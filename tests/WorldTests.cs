@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -393,14 +392,12 @@ public class WorldTests : GameTest {
 	[Fact]
 	public void AnnullaOfTheSwimmersSleepInTheDarkBringsTheDayBack () {
 		World("Mondo2");
-		RenderController render = UnityEngine.Object.FindObjectOfType<RenderController>();
-		Func<float> buio = () => (float)typeof(RenderController).GetField("alpha", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(render);
 		dino.SendMessage("OnButtonDormi");
 		Wait(16);
-		Assert.Equal(1f, buio());
+		Assert.Equal(1f, GL.Drawn.Value.a);
 		dino.SendMessage("OnButtonAnnulla");
 		Wait(6);
-		Assert.Equal(0f, buio());
+		Assert.Null(GL.Drawn);
 	}
 	
 	[Fact]

@@ -71,8 +71,9 @@ public static class WorldScenes {
 		bocca.AddComponent<SwimBocca>();
 		Obj("stomaco", dino, 0, 0, 0);
 		
-		Obj("Fondale", null, 0, -9f, 0).AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
-		GameObject.Find("Fondale").layer = LayerMask.NameToLayer("Ignore Raycast");
+		BoxCollider fondale = Obj("Fondale", null, 0, -9f, 0).AddComponent<BoxCollider>();
+		fondale.size = new Vector3(200f, 2f, 200f);
+		fondale.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 		Place("ErbaZone", -20f, -5f, 0, 12f);
 		Place("ErbaTrigger", -20f, -5f, 0, 4f);
 		Place("DormiZone", 20f, -5f, 0, 12f);
@@ -115,8 +116,9 @@ public static class WorldScenes {
 	
 	/// <summary>Ground, water, grass, sleeping place, steak, friend and fences of Mondo1 and Mondo3.</summary>
 	static void Land () {
-		Obj("Terreno", null, 0, -0.5f, 0).AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
-		GameObject.Find("Terreno").layer = LayerMask.NameToLayer("Ignore Raycast");
+		BoxCollider terreno = Obj("Terreno", null, 0, -0.5f, 0).AddComponent<BoxCollider>();
+		terreno.size = new Vector3(200f, 1f, 200f);
+		terreno.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 		Place("WaterZone", 0, 1f, 20f, 10f);
 		Place("WaterTrigger", 0, 1f, 22f, 2f);
 		GameObject acqua = Place("Acqua", 0, 1f, 32f, 16f);

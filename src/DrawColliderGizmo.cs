@@ -8,9 +8,9 @@ public class DrawColliderGizmo : MonoBehaviour
  
     void OnDrawGizmos()
     {
-        // Children are rescanned at most every 4 s of Time.time, instead of on every gizmo
-        // repaint.
-        if (Time.time - this.lastSearch > 4.0f)
+        // Children are scanned on the first repaint, then rescanned at most every 4 s of Time.time,
+        // instead of on every gizmo repaint.
+        if (this.colliders == null || Time.time - this.lastSearch > 4.0f)
         {
             this.colliders = this.GetComponentsInChildren<Collider>();
             this.lastSearch = Time.time;

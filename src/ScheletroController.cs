@@ -176,6 +176,8 @@ public class ScheletroController : MonoBehaviour {
 	/// </summary>
 	public void ZoomIn(GameObject ztarget) {
 		zoomStop = false;
+		// A restore's move tween still running would pull the skeleton back during the zoom.
+		iTween.Stop(target);
 		if (!zoomRestoreSet) {
 			zoomRestoreSet = true;
 			zoomRestorePosition = target.transform.position;

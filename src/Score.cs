@@ -4,11 +4,13 @@ public class Score : MonoBehaviour {
 	
 
 	UILabel label;
+	Vector3 baseScale;
 	int count = 0;
 	
 	void Start () {
 		count = 0;
 		label = GetComponent<UILabel>();
+		baseScale = transform.localScale;
 	}
 	
 	/// <summary>
@@ -22,11 +24,11 @@ public class Score : MonoBehaviour {
 	public void ChangeText (string text) {
 		
 		label.text = text;
-		Vector3 currentScale = new Vector3(gameObject.transform.localScale.x, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+		Vector3 currentScale = baseScale;
 		//set the new size of the component
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", currentScale * 1.2f, "time", 0.5F, "easetype", "easeInOutBack"));
 		// This tween waits for the first one's 0.5 s, so the label pops to 1.2x and then returns
-		// to the scale captured before either tween.
+		// to its scale at Start, even when a pop is still running.
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", currentScale, "delay", 0.5F , "time", 0.5F, "easetype", "linearTween"));
 	}
 }

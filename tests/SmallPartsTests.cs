@@ -62,6 +62,12 @@ public class SmallPartsTests : GameTest {
 		Near(Vector3.one * 1.2f, go.transform.localScale);
 		Wait(0.6f);
 		Near(Vector3.one, go.transform.localScale);
+		// a score while the pop runs still comes back to the label's own size
+		score.Increment();
+		Wait(0.3f);
+		score.Increment();
+		Wait(1.5f);
+		Near(Vector3.one, go.transform.localScale);
 	}
 	
 	[Fact]

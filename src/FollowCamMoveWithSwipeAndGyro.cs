@@ -123,7 +123,7 @@ public class FollowCamMoveWithSwipeAndGyro : MonoBehaviour {
 			transform.localRotation = quatMap * quatMult;
 
 			
-			camGrandparent.transform.localEulerAngles.Set(0, 0, 0);
+			camGrandparent.transform.localEulerAngles = new Vector3(0, 0, 0);
 
 		}
 	}
@@ -145,8 +145,8 @@ public class FollowCamMoveWithSwipeAndGyro : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Adds a look-at offset that fades to zero over duration seconds; duration zero gives a
-	/// division by zero when the fade is computed.
+	/// Adds a look-at offset that fades to zero over duration seconds; duration zero drops it at
+	/// once.
 	/// </summary>
 	public void MoreOffsetLookat(Vector3 lookat, float duration) {
 		moreOffsetLookAt = lookat;
@@ -171,6 +171,7 @@ public class FollowCamMoveWithSwipeAndGyro : MonoBehaviour {
 		camGrandparent.transform.parent = originalParent; // drop the camGrandParent node somewhere in the scene
 		
 		// GYROSCOPE
+		gyroBool = SystemInfo.supportsGyroscope;
 		if ( gyroBool)
 		{
 			gyro = Input.gyro;
@@ -285,8 +286,7 @@ public class FollowCamMoveWithSwipeAndGyro : MonoBehaviour {
 			}
 		}
 		
-		// With no MoreOffsetLookat call, start time and duration are zero and the lerp factor is
-		// not a finite number.
-		transform.LookAt(target.transform.position + offsetLookAt + Vector3.Lerp(moreOffsetLookAt, Vector3.zero, (Time.time - moreOffsetLookAtStartTime)/moreOffsetLookAtDuration));
+		// With no MoreOffsetLookat call, or a zero duration, the fade is already over.
+		transform.LookAt(target.transform.position + offsetLookAt + Vector3.Lerp(moreOffsetLookAt, Vector3.zero, moreOffsetLookAtDuration > 0 ? (Time.time - moreOffsetLookAtStartTime)/moreOffsetLookAtDuration : 1));
 	}
 }

@@ -66,14 +66,11 @@ public class GyroButton : MonoBehaviour {
 		TweenAlpha.Begin(gameObject, guiController.animActiveDuration, 1f);
 	}
 
-	/// <summary>
-	/// Uses the same sprite names as the active state; only the alpha differs.
-	/// </summary>
 	void OnGUIDeactivated() {
 		if(mondoController.CamType == MondoController.CAMTYPE.GYRO) {
-			sprite.spriteName = activeGyroSpriteName;
+			sprite.spriteName = deactiveGyroSpriteName;
 		} else {
-			sprite.spriteName = activeSwipeSpriteName;			
+			sprite.spriteName = deactiveSwipeSpriteName;			
 		}
 		
 		TweenAlpha.Begin(gameObject, guiController.animDeactiveDuration, guiController.animDeactiveAlpha);

@@ -86,6 +86,9 @@ public class WorldTests : GameTest {
 		before = Camera.main.transform.position;
 		Drag(300, 450, 500, 450);
 		Assert.Equal(before, Camera.main.transform.position);
+		// on a device with a gyroscope the follow camera switches it on from the start
+		World("Mondo1");
+		Assert.True(Input.gyro.enabled);
 		
 		// The flying world's camera, FollowCamMoveWithGyro, follows the device's attitude once switched to gyro
 		World("Mondo3");

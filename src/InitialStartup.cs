@@ -98,6 +98,7 @@ public class InitialStartUp : MonoBehaviour {
 		if (mainPath == null) {
 			Debug.LogError("MainOBBPAth is NULL! Exiting...");
 			Application.Quit();
+			yield break;
 		}
 		
 		//finito, ora parte il video e il caricamento della prima scena

@@ -32,7 +32,7 @@ public class StartUpTests : GameTest {
 	}
 	
 	[Fact]
-	public void WithoutExpansionFile_AsksTheFetchAndQuitsAfterASecond () {
+	public void WithoutExpansionFile_AsksTheFetchAndQuitsAfterASecondWithoutTheVideo () {
 		GooglePlayDownloader.ExpansionPath = folder;
 		Load("InitialStartUp");
 		Host.Step();
@@ -42,6 +42,7 @@ public class StartUpTests : GameTest {
 		Wait(0.2f);
 		Assert.True(Host.QuitRequested);
 		Assert.Contains("Error: MainOBBPAth is NULL! Exiting...", Host.Log);
+		Assert.Equal(0, Handheld.movieCount);
 	}
 	
 	[Fact]

@@ -26,13 +26,16 @@ public class AcquistoPanel : MonoBehaviour
 		string nome2 = genInfo2 != null ? genInfo2.nomeCompleto: string.Empty;
 		// Each picture is loaded from Resources as "scheda_" plus the creature's nome, and a copy
 		// is assigned to its texture.
-		Texture te1 = Instantiate(Resources.Load("scheda_"+genInfo1.nome)) as Texture;
-		Texture te2 = Instantiate(Resources.Load("scheda_"+genInfo2.nome)) as Texture;
-		Debug.Log("acquista: "+genInfo1.productId+" PlayerPrefs: "+PlayerPrefs.GetString("price_"+genInfo1.productId));
+		Texture te1 = genInfo1 != null ? Instantiate(Resources.Load("scheda_"+genInfo1.nome)) as Texture : null;
+		Texture te2 = genInfo2 != null ? Instantiate(Resources.Load("scheda_"+genInfo2.nome)) as Texture : null;
+		string productId = genInfo1 != null ? genInfo1.productId : string.Empty;
+		Debug.Log("acquista: "+productId+" PlayerPrefs: "+PlayerPrefs.GetString("price_"+productId));
 		dinosauriLabel.text = nome1 + " " + Localization.instance.Get("e") + " "+nome2;
 		// The price comes only from PlayerPrefs under "price_" plus the first creature's productId
 		// and is shown as stored.
-		acquistaLabel.text = Localization.instance.Get("acquista")+"\n"+PlayerPrefs.GetString("price_"+genInfo1.productId);
+		acquistaLabel.text = Localization.instance.Get("acquista")+"\n"+PlayerPrefs.GetString("price_"+productId);
+		Destroy(dino1.mainTexture);
+		Destroy(dino2.mainTexture);
 		dino1.mainTexture = te1;
 		dino2.mainTexture = te2;
 	}

@@ -76,8 +76,8 @@ public class SchedaPanel : MonoBehaviour{
 		//aggiorno
 		nomeDino.text = Localization.instance.Get( dinoInfo.titolo );
 		barraFelicita.SetFelicita(happyController.getHappyness(dinoInfo.nome), false);
-		// Each call creates a new texture copy from Resources; the previous copy is not destroyed
-		// here.
+		// Each call creates a new texture copy from Resources and destroys the previous one.
+		Destroy(figurina.mainTexture);
 		figurina.mainTexture = Instantiate( Resources.Load("scheda_"+dinoInfo.nome) ) as Texture;
 		background.color = dinoInfo.bgColor;
 		

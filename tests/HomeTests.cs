@@ -122,6 +122,37 @@ public class HomeTests : GameTest {
 	}
 	
 	[Fact]
+	public void Job4_TheSchedaOfTheNextDinoDestroysThePreviousPicture () {
+		Home();
+		Tap(480, 90);
+		Wait(1f);
+		Texture first = Find("Figurina").GetComponent<UITexture>().mainTexture;
+		Key("escape");
+		Key("escape");
+		Wait(1f);
+		Tap(670, 90);
+		Wait(2f);
+		Tap(480, 90);
+		Wait(1f);
+		Assert.Equal("scheda_plesiosauro(Clone)", Find("Figurina").GetComponent<UITexture>().mainTexture.name);
+		Assert.True(first == null);
+	}
+	
+	[Fact]
+	public void Job5_ThePurchasePanelFillsWithAMissingDinoAndDropsThePreviousPictures () {
+		Home();
+		AcquistoPanel panel = Object.FindObjectOfType<GUIController>().acquistoPanel;
+		GenericDinoInfos infos = Object.FindObjectOfType<GenericDinoInfos>();
+		panel.InitWithDinos(null, infos.getInfoDinoNamed("triceratopo"));
+		Texture picture = panel.dino2.mainTexture;
+		Assert.Equal(" e Triceratopo", panel.dinosauriLabel.text);
+		Assert.Equal("scheda_triceratopo(Clone)", picture.name);
+		panel.InitWithDinos(infos.getInfoDinoNamed("apatosauro"), infos.getInfoDinoNamed("triceratopo"));
+		Wait(0.1f);
+		Assert.True(picture == null);
+	}
+	
+	[Fact]
 	public void Job5_APaidPurchaseIsRecordedUnlocksBothDinosAndClosesThePanel () {
 		HomeController home = Home("apatosauro");
 		Tap(480, 90);

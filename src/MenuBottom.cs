@@ -26,6 +26,7 @@ public class MenuBottom : MonoBehaviour {
 	/// load each dino.
 	/// </summary>
 	private float changeDinoDelay = 1.5f;
+	private int changeDinoPending = 0; //changeDino in attesa: scegli si riaccende solo quando sono finiti tutti
 	/// <summary>
 	/// Horizontal spacing between thumbnails in panel-local units: thumbnail 3 sits at x = 570.
 	/// </summary>
@@ -113,6 +114,7 @@ public class MenuBottom : MonoBehaviour {
 	
 	public IEnumerator changeDino(int index, GameObject btn)
 	{
+		changeDinoPending++;
 		btnScegliEvents.enabled = false;
 		
 		// The "choose" button is off during the wait so a dino in transition cannot be opened.
@@ -122,7 +124,8 @@ public class MenuBottom : MonoBehaviour {
 			homeController.OnThumbCentered(index, btn);
 		}
 		
-		btnScegliEvents.enabled = true;
+		if(--changeDinoPending == 0)
+			btnScegliEvents.enabled = true;
 	}
 	
 	//center by dino index
@@ -178,9 +181,8 @@ public class MenuBottom : MonoBehaviour {
 		if (mDrag.scale.z == 0f) corner.z = 0f;
 		
 		Debug.Log(corner.x);
-		// Only x is tested and with sign: under 2 units, including any negative offset, counts as
-		// centred.
-		if(corner.x<2){
+		// Only x is tested: under 2 units either side counts as centred.
+		if(Mathf.Abs(corner.x)<2){
 			return true;
 		}
 		

@@ -56,10 +56,10 @@ public class HappyController : MonoBehaviour {
 				happyness = 0;
 			}
 
-			// Store the decayed value and move LastUpdate to now together, so the next read
-			// subtracts only the time after this one.
+			// Store the decayed value and move LastUpdate on by the time the whole points taken
+			// stand for, so the remainder still counts at the next read.
 			PlayerPrefs.SetInt(dino + "Happyness", happyness);
-			PlayerPrefs.SetInt(dino + "LastUpdate", now);
+			PlayerPrefs.SetInt(dino + "LastUpdate", lastUpdate + (int)(reduction * secondsToZero / 100));
 		}
 		//Altrimenti restituisco la felicità contenuta nel parametro che ha settato l'utente all'avvio
 		//e imposto questo nuovo valore

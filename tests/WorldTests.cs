@@ -252,6 +252,11 @@ public class WorldTests : GameTest {
 		PlayerPrefs.SetInt("rexLastUpdate", PlayerPrefs.GetInt("rexLastUpdate") - 604800 / 4);
 		Assert.Equal(35, happy.getHappyness("rex"));
 		Assert.Equal(35, happy.getHappyness("rex"));
+		// Two reads, each under a point's worth of time (6048 s) after the last, still lose the point
+		PlayerPrefs.SetInt("rexLastUpdate", PlayerPrefs.GetInt("rexLastUpdate") - 4000);
+		Assert.Equal(35, happy.getHappyness("rex"));
+		PlayerPrefs.SetInt("rexLastUpdate", PlayerPrefs.GetInt("rexLastUpdate") - 4000);
+		Assert.Equal(34, happy.getHappyness("rex"));
 		PlayerPrefs.SetInt("rexLastUpdate", PlayerPrefs.GetInt("rexLastUpdate") - 604800);
 		Assert.Equal(0, happy.getHappyness("rex"));
 		

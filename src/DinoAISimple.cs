@@ -324,7 +324,13 @@ public class DinoAISimple : DinoAIBase {
 	{
 		// Aspetta che il dinino sia fermo e in idle
 		yield return new WaitForSeconds(0.5f);				
+		// Arriving during the wait starts the action's routine (water, grass or steak): it is
+		// stopped, and this routine still runs to its end as it yields no more.
+		StopAllCoroutines();
 		controller.fermatiPiano();
+		if ( boccone != null ) {
+			boccone.gameObject.SetActive(false);
+		}
 		animation.CrossFade( GetLocomotionAnimName(), 0.4f );
 		state = DinoState.NONE;
 		

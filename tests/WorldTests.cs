@@ -339,6 +339,7 @@ public class WorldTests : GameTest {
 	
 	[Theory]
 	[InlineData("OnButtonBistecca", 4)]
+	[InlineData("OnButtonBistecca", 2.8f)]
 	[InlineData("OnButtonDormi", 8)]
 	[InlineData("OnButtonAmichetto", 5)]
 	public void AnnullaStopsEachWalkingActionWithoutChange (string azione, float dopo) {

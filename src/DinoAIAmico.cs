@@ -56,6 +56,11 @@ public class DinoAIAmico : MonoBehaviour
 	// l'amico si sveglia e va verso il target
 	public void vaiVerso(Vector3 target, Vector3 facing)
 	{
+		// A walk back to sleep (MOVING) or its lie-down (SLEEP) still running is stopped, so it
+		// cannot lay the dinosaur down once it gets where it is now sent.
+		if(state == DinoAmicoState.MOVING || state == DinoAmicoState.SLEEP)
+			StopAllCoroutines();
+		
 		// A sleeping dinosaur must first play the get-up animation, so the move and facing are
 		// deferred until SvegliatiRoutine reaches IDLE.
 		if(state == DinoAmicoState.SLEEP)
@@ -123,6 +128,8 @@ public class DinoAIAmico : MonoBehaviour
 	
 	public void vaiADormire(Vector3 target)
 	{		
+		// A get-up still running is stopped, so it cannot send the dinosaur off again once up.
+		StopAllCoroutines();
 		// Set before the coroutine starts, so isArrivato can report arrival while walking;
 		// VaiADomireRoutine then switches to SLEEP on arrival.
 		state = DinoAmicoState.MOVING;

@@ -342,6 +342,7 @@ public class WorldTests : GameTest {
 	[InlineData("OnButtonBistecca", 2.8f)]
 	[InlineData("OnButtonDormi", 8)]
 	[InlineData("OnButtonAmichetto", 5)]
+	[InlineData("OnButtonAmichetto", 1.2f)]
 	public void AnnullaStopsEachWalkingActionWithoutChange (string azione, float dopo) {
 		World("Mondo1", "triceratopo");
 		Light sole = Find("Sole").light;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 [RequireComponent( typeof(Rigidbody) )]
@@ -57,7 +58,8 @@ public class DinoAISwimming : DinoAIBase
 	Material fadingMaterial;
 	
 	
-	protected string latestColliderEntered;
+	// The triggers the dino is inside, by name, so leaving another one does not forget the zone it is in.
+	protected HashSet<string> latestCollidersEntered = new HashSet<string>();
 	
 	protected bool amichettoCollided = false;
 	
@@ -122,7 +124,8 @@ public class DinoAISwimming : DinoAIBase
 	
 	public string GetLocomotionAnimName()
 	{
-		return animazioneCorri;
+		// The clip of a dino at rest, which Update switches to corri once it swims fast.
+		return animazioneNuota;
 	}
 	
 
@@ -140,7 +143,7 @@ public class DinoAISwimming : DinoAIBase
 		
 		// Only the trigger name is compared, so another collider with the same name counts as
 		// already being in the zone.
-		if( latestColliderEntered != erbaTrigger.name)
+		if( !latestCollidersEntered.Contains( erbaTrigger.name ) )
 		{
 			controller.vaiVerso( erbaTrigger );
 		}
@@ -158,7 +161,7 @@ public class DinoAISwimming : DinoAIBase
 		
 		state = DinoState.SONNO;
 		
-		if( latestColliderEntered != dormiTrigger.name)
+		if( !latestCollidersEntered.Contains( dormiTrigger.name ) )
 		{
 			controller.vaiVerso( dormiTrigger );
 		}
@@ -177,8 +180,13 @@ public class DinoAISwimming : DinoAIBase
 		state = DinoState.BISTECCA;
 		
 		
-		// Targets the first FishController found; with no fish in the scene this call yields null.
+		// Targets the first FishController found; with no fish in the scene the action is undone.
 		FishController fish = FindObjectOfType<FishController>();
+		if( fish == null )
+		{
+			StartCoroutine( StopAzioneRoutine() );
+			return;
+		}
 		controller.vaiVerso( fish.gameObject );
 		controller.voltaVerso( fish.gameObject.transform.position );
 	}
@@ -247,16 +255,18 @@ public class DinoAISwimming : DinoAIBase
 	
 	public void OnTriggerEnter(Collider otherObject)
 	{
-		// Records the last trigger entered; the button handlers use it to act immediately when the
+		// Records the triggers entered; the button handlers use them to act immediately when the
 		// dino is already in the zone.
-		latestColliderEntered = otherObject.name;
+		latestCollidersEntered.Add( otherObject.name );
 		
-		if( otherObject.gameObject == erbaTrigger && state == DinoState.ERBA )
+		// Only an arrival on the way starts the action: its routine stops the dino, so floating out
+		// of the trigger and back in does not start it again.
+		if( otherObject.gameObject == erbaTrigger && state == DinoState.ERBA && !controller.isArrivato() )
 		{
 			OnErba();
 		}
 		
-		if( otherObject.gameObject == dormiTrigger && state == DinoState.SONNO )
+		if( otherObject.gameObject == dormiTrigger && state == DinoState.SONNO && !controller.isArrivato() )
 		{
 			OnDormi();
 		}
@@ -266,9 +276,7 @@ public class DinoAISwimming : DinoAIBase
 
 	public void OnTriggerExit(Collider otherObject)
 	{
-		// Any exit clears the name, even when leaving a different trigger while still inside the
-		// zone.
-		latestColliderEntered = string.Empty;
+		latestCollidersEntered.Remove( otherObject.name );
 		
 		EnableActionButtonsIfNeeded( otherObject, false );
 	}
@@ -340,6 +348,12 @@ public class DinoAISwimming : DinoAIBase
 	IEnumerator StopAzioneRoutine()
 	{
 		yield return new WaitForSeconds(0.5f);
+		// Reaching the weed during the wait starts erbaRoutine: it is stopped, and this routine
+		// still runs to its end as it yields no more.
+		if( state == DinoState.ERBA )
+		{
+			StopAllCoroutines();
+		}
 		controller.fermatiPiano();
 		animation.CrossFade( GetLocomotionAnimName(), 0.4f );
 		
@@ -352,8 +366,15 @@ public class DinoAISwimming : DinoAIBase
 	{
 		controller.fermatiPiano();
 		
+		// dormiRoutine, stopped while sinking or in the dark, has not turned floating back on.
+		SwimCharacterMotor swimMotor = motor as SwimCharacterMotor;
+		if( swimMotor != null )
+		{
+			swimMotor.floatingEnabled = true;
+		}
+		
 		// Only the dark phase needs the scene turned back on; the ALBA case stops the sounds,
-		// which line 349 also does.
+		// which the line after the switch also does.
 		switch( sonnoState )
 		{
 			case SonnoState.SONNO :
@@ -369,6 +390,7 @@ public class DinoAISwimming : DinoAIBase
 		sounds.Stop();
 		
 		state = DinoState.NONE;
+		sonnoState = SonnoState.NONE;
 		
 		ResumeInteractivity();
 		
@@ -553,7 +575,7 @@ public class DinoAISwimming : DinoAIBase
 		if( swimMotor != null )
 		{
 			// Floating is turned off so the dino can sink; it is turned back on after the dark
-			// phase, and an Annulla during sleep stops this coroutine before that point.
+			// phase, or by StopDormiRoutine when Annulla stops this coroutine before that point.
 			swimMotor.floatingEnabled = false;
 		}
 		

@@ -387,6 +387,45 @@ public class WorldTests : GameTest {
 	}
 	
 	[Fact]
+	public void TheSwimmerRefusesTheWeedWhereItFloatsOnce_AnnullaOnTheWayOrSinking_NoFishUndoesTheMeat () {
+		World("Mondo2");
+		Drag(140, 140, -1000, 140, 100);
+		Wait(2);
+		Action("Erba");
+		Wait(8);
+		Assert.False(Paused());
+		Assert.Single(Output.ToString().Split('\n'), l => l.Trim() == "set");
+		
+		World("Mondo2");
+		int felicita = Bar();
+		dino.SendMessage("OnButtonErba");
+		Wait(3.5f);
+		dino.SendMessage("OnButtonAnnulla");
+		Wait(8);
+		Assert.Equal(felicita, Bar());
+		
+		World("Mondo2");
+		dino.SendMessage("OnButtonDormi");
+		Wait(8);
+		dino.SendMessage("OnButtonAnnulla");
+		float top = dino.transform.position.y;
+		for (int i = 0; i < 8; i++) {
+			Wait(0.5f);
+			top = Mathf.Max(top, dino.transform.position.y);
+		}
+		Assert.True(top > -5);
+		
+		World("Mondo2");
+		foreach (FishController fish in UnityEngine.Object.FindObjectsOfType<FishController>()) {
+			UnityEngine.Object.Destroy(fish.gameObject);
+		}
+		Host.Step();
+		dino.SendMessage("OnButtonBistecca");
+		Wait(1);
+		Assert.False(Paused());
+	}
+	
+	[Fact]
 	public void TheSwimmerRefusesTheWeedOnce_TheGuiComesBack () {
 		World("Mondo2");
 		dino.SendMessage("OnButtonErba");

@@ -81,7 +81,7 @@ public static class WorldScenes {
 		Place("AmicoZone", -15f, -5f, 20f, 14f);
 		Swimmer("Amico", -15f, -6f, 20f).AddComponent<DinoAISwimmingAmico>();
 		
-		// The fish zone (up to the surface); the fish wander in the 5 units above its centre, under water
+		// The fish zone (up to the surface); the fish wander within 2 units of its centre, between the floor and the surface
 		SphereCollider zone = Obj("BisteccaZone", null, 0, -6f, 20f).AddComponent<SphereCollider>();
 		zone.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 		zone.isTrigger = true;
@@ -92,7 +92,7 @@ public static class WorldScenes {
 			g.AddComponent<BoxCollider>().isTrigger = true;
 			Clips(g, "nuota 1 loop");
 			FishController fish = g.AddComponent<FishController>();
-			fish.radius = 5f;
+			fish.radius = 2f;
 			fish.speedMin = 1f;
 			fish.speedMax = 2f;
 			fish.particle = blood.GetComponent<ParticleSystem>();

@@ -157,12 +157,11 @@ public class FishController : MonoBehaviour
 		//creazione path casuale
 		for ( int i = 0; i < path.Length; i ++ )
 		{
-			// The offsets are 0..radius on each axis, so points fill only the positive octant from
-			// the zone centre, not the whole sphere.
+			// The offsets are -radius..radius on each axis, around the zone centre.
 			path[i] = zone.transform.position + new Vector3(
-				UnityEngine.Random.Range(0, radius),
-				UnityEngine.Random.Range(0, radius),
-				UnityEngine.Random.Range(0, radius));
+				UnityEngine.Random.Range(-radius, radius),
+				UnityEngine.Random.Range(-radius, radius),
+				UnityEngine.Random.Range(-radius, radius));
 		}
 		
 		Hashtable h = new Hashtable();

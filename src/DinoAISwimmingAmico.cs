@@ -78,9 +78,9 @@ public class DinoAISwimmingAmico : MonoBehaviour
 		//mentre dorme spingilo verso il basso
 		if( state == DinoAmicoState.SLEEP )
 		{
-			// This is applied each frame in Update, not in FixedUpdate, so the total push varies
-			// with the frame rate.
-			gameObject.rigidbody.AddForce( Vector3.down * motor.gravity * rigidbody.mass * 0.03f );
+			// Applied each frame in Update, so it is scaled by the frame's share of a physics step:
+			// the push per second is the same at any frame rate.
+			gameObject.rigidbody.AddForce( Vector3.down * motor.gravity * rigidbody.mass * 0.03f * Time.deltaTime / Time.fixedDeltaTime );
 		}
 	}
 	

@@ -23,6 +23,7 @@ namespace UnityEngine
 		}
 		public static float time { get { return (float)timeD; } }
 		public static float deltaTime { get { return mDelta; } }
+		public static float fixedDeltaTime { get { return mDelta; } }
 		internal static int frameCount { get { return frames; } }
 	}
 

@@ -255,6 +255,11 @@ public class WorldTests : GameTest {
 		PlayerPrefs.SetInt("rexLastUpdate", PlayerPrefs.GetInt("rexLastUpdate") - 604800 / 4);
 		Assert.Equal(35, happy.getHappyness("rex"));
 		Assert.Equal(35, happy.getHappyness("rex"));
+		// Two reads, each under a point's worth of time (6048 s) after the last, still lose the point
+		PlayerPrefs.SetInt("rexLastUpdate", PlayerPrefs.GetInt("rexLastUpdate") - 4000);
+		Assert.Equal(35, happy.getHappyness("rex"));
+		PlayerPrefs.SetInt("rexLastUpdate", PlayerPrefs.GetInt("rexLastUpdate") - 4000);
+		Assert.Equal(34, happy.getHappyness("rex"));
 		PlayerPrefs.SetInt("rexLastUpdate", PlayerPrefs.GetInt("rexLastUpdate") - 604800);
 		Assert.Equal(0, happy.getHappyness("rex"));
 		
@@ -337,8 +342,10 @@ public class WorldTests : GameTest {
 	
 	[Theory]
 	[InlineData("OnButtonBistecca", 4)]
+	[InlineData("OnButtonBistecca", 2.8f)]
 	[InlineData("OnButtonDormi", 8)]
 	[InlineData("OnButtonAmichetto", 5)]
+	[InlineData("OnButtonAmichetto", 1.2f)]
 	public void AnnullaStopsEachWalkingActionWithoutChange (string azione, float dopo) {
 		World("Mondo1", "triceratopo");
 		Light sole = Find("Sole").light;
@@ -379,6 +386,45 @@ public class WorldTests : GameTest {
 		dino.SendMessage("OnButtonAnnulla");
 		Host.Step();
 		Assert.True(fish == null);
+		Assert.False(Paused());
+	}
+	
+	[Fact]
+	public void TheSwimmerRefusesTheWeedWhereItFloatsOnce_AnnullaOnTheWayOrSinking_NoFishUndoesTheMeat () {
+		World("Mondo2");
+		Drag(140, 140, -1000, 140, 100);
+		Wait(2);
+		Action("Erba");
+		Wait(8);
+		Assert.False(Paused());
+		Assert.Single(Output.ToString().Split('\n'), l => l.Trim() == "set");
+		
+		World("Mondo2");
+		int felicita = Bar();
+		dino.SendMessage("OnButtonErba");
+		Wait(3.5f);
+		dino.SendMessage("OnButtonAnnulla");
+		Wait(8);
+		Assert.Equal(felicita, Bar());
+		
+		World("Mondo2");
+		dino.SendMessage("OnButtonDormi");
+		Wait(8);
+		dino.SendMessage("OnButtonAnnulla");
+		float top = dino.transform.position.y;
+		for (int i = 0; i < 8; i++) {
+			Wait(0.5f);
+			top = Mathf.Max(top, dino.transform.position.y);
+		}
+		Assert.True(top > -5);
+		
+		World("Mondo2");
+		foreach (FishController fish in UnityEngine.Object.FindObjectsOfType<FishController>()) {
+			UnityEngine.Object.Destroy(fish.gameObject);
+		}
+		Host.Step();
+		dino.SendMessage("OnButtonBistecca");
+		Wait(1);
 		Assert.False(Paused());
 	}
 	

@@ -10,8 +10,8 @@ public class ActionAnnulla : MonoBehaviour {
 	void Awake () {
 	   	// Resolved once here; a missing MondoController only fails later, on the first click.
 	   	mondoController = FindObjectOfType(typeof(MondoController)) as MondoController;
-		bgSprite = transform.FindChild("Background").GetComponent<UISlicedSprite>() as UISlicedSprite;
-		iconSprite = transform.FindChild("Icon").GetComponent<UISlicedSprite>() as UISlicedSprite;
+		bgSprite = transform.FindChild("Background").GetComponent<UISlicedSprite>();
+		iconSprite = transform.FindChild("Icon").GetComponent<UISlicedSprite>();
 		
 		// The button starts hidden and unclickable; only OnPauseInteractivity shows it.
 		EnableButton (false);

@@ -26,9 +26,9 @@ public class ActionButton : MonoBehaviour {
 	void Awake () {
 	   	mondoController = FindObjectOfType(typeof(MondoController)) as MondoController;
 	   	guiController = FindObjectOfType(typeof(MondoGUIController)) as MondoGUIController;
-		uiButton = GetComponent<UIButton>() as UIButton;
-		sprite = GetComponentInChildren<UISlicedSprite>() as UISlicedSprite;
-		soundManager = GameObject.Find("MondoSoundManager").GetComponent<MondoSoundmanager>() as MondoSoundmanager;
+		uiButton = GetComponent<UIButton>();
+		sprite = GetComponentInChildren<UISlicedSprite>();
+		soundManager = GameObject.Find("MondoSoundManager").GetComponent<MondoSoundmanager>();
 		
 		if (mondoController == null) {
 			Debug.LogError("Impossibile trovare MondoController");

@@ -26,8 +26,8 @@ public class BarraFelicita : MonoBehaviour {
 	void Awake () {
 		floatingScore.alpha = 0f;
 		startFLoatingScorePosition = floatingScore.transform.localPosition;
-		soundManager = GameObject.Find("MondoSoundManager").GetComponent<MondoSoundmanager>() as MondoSoundmanager;
-		sprite = GetComponent<UISprite>() as UISprite;
+		soundManager = GameObject.Find("MondoSoundManager").GetComponent<MondoSoundmanager>();
+		sprite = GetComponent<UISprite>();
 		activeSpriteName = sprite.spriteName;
 	   	guiController = FindObjectOfType(typeof(MondoGUIController)) as MondoGUIController;
 	   	

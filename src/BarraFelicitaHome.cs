@@ -59,7 +59,7 @@ public class BarraFelicitaHome : MonoBehaviour
 		// Values outside 0–100 are clamped; 40 gives 0.4 of full length and colour (0.6, 0.4, 0)
 		// with the default colours.
 		val= Mathf.Clamp(val, 0,100);
-		float percFelicita = (float)val/100f;
+		float percFelicita = val/100f;
 		float colorScale = Mathf.Lerp(0,coloreScaleMax,percFelicita);
 		Color color = Color.Lerp (colorMin, colorMax, percFelicita);
 		bool goParticles = felicita<val;

@@ -13,7 +13,7 @@ public class ClipParticleEffect : MonoBehaviour
 	private bool play;
 
 	void Start() {
-		particle = (ParticleSystem) GetComponentInChildren<ParticleSystem>();
+		particle = GetComponentInChildren<ParticleSystem>();
 		particle.Stop();
 		renderer.enabled = false;
 	}

@@ -7,7 +7,7 @@ public class SoundControllerHome : MonoBehaviour {
 	void Start () {
 		// Sets the global listener volume for the whole scene, so every audio source is scaled,
 		// not only bgSound.
-		AudioListener.volume = 0.400f;
+		AudioListener.volume = 0.4f;
 	}
 	
 	// Update is called once per frame

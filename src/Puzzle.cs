@@ -355,12 +355,10 @@ public class Puzzle : MonoBehaviour
 
 	private void ShakePezzi(float duration)
 	{
-		MeshFilter[] len = mfiltersPezzi;
-		
 		int x = 0;
-		while(x < len.Length)
+		while(x < mfiltersPezzi.Length)
 		{
-			len[x].GetComponent<Pezzo>().Shake(duration);
+			mfiltersPezzi[x].GetComponent<Pezzo>().Shake(duration);
 			
 			x++;
 		}
@@ -368,43 +366,37 @@ public class Puzzle : MonoBehaviour
 	
 	private void ExplodePezzi()
 	{	
-		MeshFilter[] tmp = mfiltersPezzi;
-		for(int i = 0; i < tmp.Length; i++)
-			tmp[i].gameObject.AddComponent<Rigidbody>();
+		for(int i = 0; i < mfiltersPezzi.Length; i++)
+			mfiltersPezzi[i].gameObject.AddComponent<Rigidbody>();
 	}
 
 	private void RicomponiPezzi(float duration)
 	{
-		MeshFilter[] len = mfiltersPezzi;
-        
 		int x = 0;
-		while(x < len.Length)
+		while(x < mfiltersPezzi.Length)
 		{
 			// The Rigidbody is removed immediately so that physics stops moving the piece before
 			// its position is read and tweened.
-			DestroyImmediate(len[x].gameObject.GetComponent<Rigidbody>());
+			DestroyImmediate(mfiltersPezzi[x].gameObject.GetComponent<Rigidbody>());
             // AddPezzo may reposition the piece. That target position is captured, the piece is
             // put back where the explosion left it, and it is then tweened to the target.
-            Vector3 oldPos = len[x].transform.position;
-            Pezzi.AddPezzo(len[x].gameObject);
-            Vector3 newPos = len[x].transform.position;
+            Vector3 oldPos = mfiltersPezzi[x].transform.position;
+            Pezzi.AddPezzo(mfiltersPezzi[x].gameObject);
+            Vector3 newPos = mfiltersPezzi[x].transform.position;
             
             //restore pezzo position
-            len[x].transform.position = oldPos;
+            mfiltersPezzi[x].transform.position = oldPos;
 
-            len[x].GetComponent<Pezzo>().MoveTo(newPos, duration);
+            mfiltersPezzi[x].GetComponent<Pezzo>().MoveTo(newPos, duration);
 			
 			x++;
 		}
 
-        MeshFilter[] mft = mfiltersPezzi;
+        int x2 = 0;
+        while (x2 < mfiltersPezzi.Length)
         {
-            int x2 = 0;
-            while (x2 < mft.Length)
-            {
-                mft[x2].gameObject.layer = pezziLayer;
-                x2++;
-            }
+            mfiltersPezzi[x2].gameObject.layer = pezziLayer;
+            x2++;
         }
 
         Color c1 = materialOssoTransparent.GetColor("_Color");
@@ -421,13 +413,12 @@ public class Puzzle : MonoBehaviour
     {
         EasyTouch.SetEnabled(true);
 
-        MeshFilter[] tmp = mfiltersPezzi;
-        for (int i = 0; i < tmp.Length; i++)
+        for (int i = 0; i < mfiltersPezzi.Length; i++)
         {
-            Pezzo pezzo = tmp[i].gameObject.GetComponent<Pezzo>();
+            Pezzo pezzo = mfiltersPezzi[i].gameObject.GetComponent<Pezzo>();
             // The rest position is recorded only after the reassembly tweens have finished, since
             // the intro waits at least as long as the move.
-            pezzo.SetBeginPosition(tmp[i].transform.localPosition);
+            pezzo.SetBeginPosition(mfiltersPezzi[i].transform.localPosition);
             pezzo.NormalState();
         }
 
@@ -577,24 +568,23 @@ public class Puzzle : MonoBehaviour
 	
 	void SplitDino()
 	{
-			MeshFilter[] tmp = mfiltersOssa;
-			for(int i = 0; i < tmp.Length; i++)
+			for(int i = 0; i < mfiltersOssa.Length; i++)
 			{	
-				GameObject pezzo = Instantiate(tmp[i].gameObject) as GameObject;
-				pezzo.transform.localScale = tmp[i].transform.lossyScale;
+				GameObject pezzo = Instantiate(mfiltersOssa[i].gameObject) as GameObject;
+				pezzo.transform.localScale = mfiltersOssa[i].transform.lossyScale;
 				pezzo.layer = pezziLayer;
-				pezzo.name = tmp[i].name + "_pezzo";
+				pezzo.name = mfiltersOssa[i].name + "_pezzo";
 				pezzo.renderer.sharedMaterial = materialOssoNormal;
 				pezzo.AddComponent<SphereCollider>();
 				pezzo.AddComponent<Pezzo>();
 
-				tmp[i].gameObject.layer = ossaLayer;
-				tmp[i].gameObject.renderer.sharedMaterial = materialOssoTransparent;
-				tmp[i].gameObject.AddComponent<Osso>();
+				mfiltersOssa[i].gameObject.layer = ossaLayer;
+				mfiltersOssa[i].gameObject.renderer.sharedMaterial = materialOssoTransparent;
+				mfiltersOssa[i].gameObject.AddComponent<Osso>();
 
-				if(tmp[i].gameObject.GetComponent<MeshCollider>() == null)                                                                     
+				if(mfiltersOssa[i].gameObject.GetComponent<MeshCollider>() == null)                                                                     
 				{                                                    
-					tmp[i].gameObject.AddComponent<MeshCollider>();
+					mfiltersOssa[i].gameObject.AddComponent<MeshCollider>();
 				}
 				
 				Pezzi.AddPezzo(pezzo);
@@ -677,10 +667,8 @@ public class Puzzle : MonoBehaviour
 		EnableRenderers(DinoSkinned);
         clipEffect.StartEffect(durationShow);
 
-		MeshFilter[] tmp = mfiltersPezzi;
-		
-		for(int i = 0; i < tmp.Length; i++)
-			tmp[i].gameObject.active = false;
+		for(int i = 0; i < mfiltersPezzi.Length; i++)
+			mfiltersPezzi[i].gameObject.active = false;
         Pezzi.gameObject.SetActive(false);
 		
 		yield return new WaitForSeconds(durationShow);
@@ -791,9 +779,8 @@ public class Puzzle : MonoBehaviour
         Pezzi.gameObject.active = false;
 		PezziBackground.active = false;
 		
-		MeshFilter[] tmp = mfiltersPezzi;
-		for(int i = 0; i < tmp.Length; i++)
-			tmp[i].renderer.enabled = false;
+		for(int i = 0; i < mfiltersPezzi.Length; i++)
+			mfiltersPezzi[i].renderer.enabled = false;
 
         scoreLabel.enabled = false;
 

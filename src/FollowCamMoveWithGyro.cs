@@ -85,14 +85,11 @@ public class FollowCamMoveWithGyro : MonoBehaviour {
 	{
 		if(gesture.fingerIndex==0)
 		{
-			// recupero la posizione
-			Vector3 vectExplore = gesture.GetTouchToWordlPoint(5);
 			oldSwipeVector = Vector3.zero;
 		}
 	}
 
     void  On_Swipe ( Gesture gesture  ){
-	    Vector3 vectExplore = gesture.GetTouchToWordlPoint(5);
 		if (!swipeEnabled || forcedAngle) return;
 		
 		// While touching an obstacle, only upward swipes may change the pitch, so the camera can
@@ -234,8 +231,6 @@ public class FollowCamMoveWithGyro : MonoBehaviour {
 	{
 		Vector3 desiredPosition = target.transform.position + offset;
 		
-		Vector3 position = target.transform.position - desiredPosition;
-		
 		// The camera is reset to the bare offset every frame, and the rotations below are
 		// reapplied from scratch, so added angles are totals, not increments.
 		transform.position = desiredPosition;
@@ -244,10 +239,8 @@ public class FollowCamMoveWithGyro : MonoBehaviour {
         {
 	 		// Reorders the attitude components as (w, x, y, z) before using it.
 	 		Quaternion cameraRotation = new Quaternion(gyro.attitude.w, gyro.attitude.x, gyro.attitude.y, gyro.attitude.z);
-	        Quaternion rotFix = cameraRotation * quatMult;
 			
 			addedYRotation = cameraRotation.eulerAngles.y;
-			float zRotation = cameraRotation.eulerAngles.z - 90;
 			
 			// Pitch follows device tilt only while gravity.y is negative, scaling the 0 to 60
 			// degree range by |gravity.z|.

@@ -78,15 +78,11 @@ public class FollowCamMoveWithSwipeAndGyro : MonoBehaviour {
 	{
 		if(gesture.fingerIndex==0)
 		{
-			// recupero la posizione
-			Vector3 vectExplore = gesture.GetTouchToWordlPoint(5);
 			oldSwipeVector = Vector3.zero;
 		}
 	}
 	
     void  On_Swipe ( Gesture gesture  ){
-	    Vector3 vectExplore = gesture.GetTouchToWordlPoint(5);
-
 		// moveEnabled is off during a forced turn, so swipes cannot fight the stepped rotation.
 		if (!swipeEnabled || !moveEnabled) return;
 		

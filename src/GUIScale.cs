@@ -5,7 +5,6 @@ public class GUIScale : MonoBehaviour {
 	
 	void Start () {
 		
-		float dpi = Screen.dpi;
 		// Scales against a 480 px height, clamped to 0.6–2.1. For example, 720 px gives 1.5 and
 		// 1440 px gives 2.1.
 		float scaled = Screen.height / 480f;

@@ -37,7 +37,6 @@ public class PezziList : MonoBehaviour
         pezzo.transform.parent = transform;
         // Stacks each new piece under the previous one, centring it half its height below lastPos.
         pezzo.transform.localPosition = new Vector3(0, lastPos.y - pezzo.collider.bounds.extents.y, 0);
-        pezzo.transform.localScale = pezzo.transform.localScale;
 
         Pezzo p = pezzo.GetComponent<Pezzo>();
         // Remembered so removing this piece can shift the ones below it up by exactly its slot

@@ -83,9 +83,7 @@ public class ScheletroController : MonoBehaviour {
 			if (!customZoom) {
 				// Camera size follows tilt: pos.y 0 gives 2.1, -45 gives 5, and -22.5 gives 3.55.
 				float newCamSize = Mathf.Lerp(minCamSize, maxCamSize, Mathf.Abs(pos.y) / 45f);
-				Vector3 initTmpVec = cam.WorldToScreenPoint(target.transform.position);
 				cam.orthographicSize = newCamSize;
-				Vector3 resultTmpVec = cam.ScreenToWorldPoint(initTmpVec);
 			}
 			else {
 				float currCamSize = cam.orthographicSize;

@@ -24,11 +24,10 @@ public class Score : MonoBehaviour {
 	public void ChangeText (string text) {
 		
 		label.text = text;
-		Vector3 currentScale = baseScale;
 		//set the new size of the component
-		iTween.ScaleTo(gameObject, iTween.Hash("scale", currentScale * 1.2f, "time", 0.5F, "easetype", "easeInOutBack"));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", baseScale * 1.2f, "time", 0.5F, "easetype", "easeInOutBack"));
 		// This tween waits for the first one's 0.5 s, so the label pops to 1.2x and then returns
 		// to its scale at Start, even when a pop is still running.
-		iTween.ScaleTo(gameObject, iTween.Hash("scale", currentScale, "delay", 0.5F , "time", 0.5F, "easetype", "linearTween"));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", baseScale, "delay", 0.5F , "time", 0.5F, "easetype", "linearTween"));
 	}
 }

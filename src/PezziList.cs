@@ -90,11 +90,11 @@ public class PezziList : MonoBehaviour
     {
         // Eases toward targetPosition every frame, so drags only set the goal and motion stays
         // smooth.
-        Vector3 smooth = Vector3.SmoothDamp(transform.localPosition, targetPosition, ref dumpVelocity, dumpTime / 2);
+        Vector3 smooth = Vector3.SmoothDamp(transform.localPosition, targetPosition, ref dampVelocity, dampTime / 2);
         transform.localPosition = smooth;
     }
 
-    private Vector3 dumpVelocity;
+    private Vector3 dampVelocity;
     private Vector3 temp_deltaPosition;
     private Vector3 temp_position;
     private Vector3 temp_diff;
@@ -130,7 +130,7 @@ public class PezziList : MonoBehaviour
     }
 
     /** Parameters **/
-    float dumpTime = 0.4f;
+    float dampTime = 0.4f;
     float scrollExtent;
     float velocity;
     Vector3 beginPosition;

@@ -633,12 +633,12 @@ public class Puzzle : MonoBehaviour
 
     private string GetCurrentDinoName()
     {
-        string m_dinoName = CurrentState.DinoName;
-        if (string.IsNullOrEmpty(m_dinoName))
+        string dinoName = CurrentState.DinoName;
+        if (string.IsNullOrEmpty(dinoName))
         {
-            m_dinoName = DefaultDinoName;
+            dinoName = DefaultDinoName;
         }
-        return m_dinoName;
+        return dinoName;
     }
 
     private IEnumerator StartFinalAnimationRoutine()

@@ -217,21 +217,21 @@ public class ScheletroController : MonoBehaviour {
 		
 		Vector3 translate = new Vector3();
 		
-		float vel = 2.5f;
+		float panSpeed = 2.5f;
 		
 		float deadzone = 0.17f;
 		float maxWidth = maxWidthGamePanel - deadzone;
 		float maxHeight = 1 - deadzone;
 		
 		if (uv.x < deadzone) 
-			translate.x += vel*(1 - (uv.x/deadzone) );
+			translate.x += panSpeed*(1 - (uv.x/deadzone) );
 		if (uv.x > maxWidth)
-			translate.x -= vel*((uv.x-maxWidth)/deadzone);
+			translate.x -= panSpeed*((uv.x-maxWidth)/deadzone);
 		
 		if (uv.y < deadzone) 
-			translate.y += vel*(1 - (uv.y/deadzone));
+			translate.y += panSpeed*(1 - (uv.y/deadzone));
 		if (uv.y > maxHeight)
-			translate.y -= vel*((uv.y-maxHeight)/deadzone);
+			translate.y -= panSpeed*((uv.y-maxHeight)/deadzone);
 		
 		if (translate.sqrMagnitude == 0)
 			return;
@@ -278,10 +278,10 @@ public class ScheletroController : MonoBehaviour {
 	private Bounds GetScheletroViewportBounds () {
 		Bounds childBounds = target.collider.bounds;
 
-        Vector3 centerTemp = cam.WorldToViewportPoint(childBounds.min);
-        Vector3 sizeTemp = cam.WorldToViewportPoint(childBounds.max);
+        Vector3 viewportMin = cam.WorldToViewportPoint(childBounds.min);
+        Vector3 viewportMax = cam.WorldToViewportPoint(childBounds.max);
 
-        return new Bounds(centerTemp + ((sizeTemp - centerTemp) / 2), sizeTemp - centerTemp);
+        return new Bounds(viewportMin + ((viewportMax - viewportMin) / 2), viewportMax - viewportMin);
 	}
 	
 	/// <summary>

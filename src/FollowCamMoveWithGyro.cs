@@ -55,8 +55,8 @@ public class FollowCamMoveWithGyro : MonoBehaviour {
 			fixScreenOrientation();
 		}
 		
-		// A value of -1 keeps the screen from dimming while the game runs.
-		Screen.sleepTimeout = -1;
+		// The screen does not dim while the game runs.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	
 	void  OnEnable ()

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine: Time, Application, Resources, PlayerPrefs (a text file), Debug (to Host.Out and
-// Host.Log), Screen, SystemInfo, and the script attributes.
+// Host.Log), Screen, SleepTimeout, SystemInfo, and the script attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -119,6 +119,11 @@ namespace UnityEngine
 			}
 		}
 		public static int sleepTimeout;
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
 	}
 
 	public static class SystemInfo

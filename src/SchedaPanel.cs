@@ -132,8 +132,7 @@ public class SchedaPanel : MonoBehaviour{
 		infosDictionary["PERIODO"] = dinoInfo.infoPeriodo; //maiuscolo perchè cosi è salvato nel dizionario del gioco
 		
 		int index = 0;
-		Dictionary<string, string>.KeyCollection keys = infosDictionary.Keys;
-		foreach(var key in keys)
+		foreach(var key in infosDictionary.Keys)
 		{
 			string value = infosDictionary[key];
 			GameObject labelKey = (GameObject)Instantiate(templateLabel.gameObject);

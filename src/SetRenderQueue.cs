@@ -38,8 +38,8 @@ public class SetRenderQueue : MonoBehaviour {
     for (int i = 0; i < aMaterial.Length; ++i) {
       // m_queues must hold at least one value. For example, {3000, 3100} with three materials
       // gives 3000, 3100, 3100.
-      int idx = i < m_queues.Length ? m_queues[i] : m_queues[m_queues.Length - 1];
-      aMaterial[i].renderQueue = idx;
+      int queue = i < m_queues.Length ? m_queues[i] : m_queues[m_queues.Length - 1];
+      aMaterial[i].renderQueue = queue;
     } // for i
   }
 }
